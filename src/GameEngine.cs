@@ -1,0 +1,1066 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using I2.Loc;
+using PixelRun.LevelCreator;
+using PixelRun.UI;
+using UnityEngine;
+
+namespace PixelRun
+{
+	public class GameEngine : MonoBehaviour
+	{
+		#region Fields
+		[SerializeField]
+		private FollowCamera      _camera;
+		[SerializeField]
+		private DeathZoneController _deathZone;
+		[SerializeField]
+		private List<Sprite>      _platformSprites;
+		[SerializeField]
+		private Player            _player;
+		[SerializeField]
+		private Portal            _portal;
+		[SerializeField]
+		private ObjectGenerator   _objectGenerator;
+
+		public Int32 GemsCollected
+		{
+			get { return _gemsCollected; }
+			set
+			{
+				_gemsCollected = value;
+				_hudMenu.GemLabel.text = String.Format("{0}/{1}", _gemsCollected, _totalGems);
+			}
+		}
+
+		public Int32 DeathCount
+		{
+			get { return _deathCount; }
+			set
+			{
+				_deathCount = value;
+				_hudMenu.DeathLabel.text = _deathCount.ToString();
+			}
+		}
+
+		private Int32 _passedDeathsToAngerManagment;
+		private Int32 _passedDeathsToInterstitial;
+		
+		private AngerManagment _angerManagment;
+		
+		private HUDMenu      _hudMenu;
+		private CompleteMenu _completeMenu;
+		private PauseMenu    _pauseMenu;
+
+		private ControlTypePopup _controlTypePopup;
+		private SystemPopup      _systemPopup;
+	
+		private List<Gem>        _gems;
+
+		private string _title;
+		private Int32  _cachedRewardAmount;
+		private Int32  _rewardAmount;
+		private Int32  _gemsCollected;
+		private Int32  _totalGems;
+		private Boolean _levelSkipped;
+
+		private Int32   _deathCount;
+		private Boolean _wasPlayerRunning;
+		#endregion
+
+		#region Main
+		private void Start()
+		{
+			_angerManagment = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<AngerManagment>();
+
+			_hudMenu      = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<HUDMenu>();
+			_completeMenu = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<CompleteMenu>();
+			_pauseMenu    = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<PauseMenu>();
+
+			_controlTypePopup = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<ControlTypePopup>();
+			_systemPopup      = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<SystemPopup>();
+				
+			_angerManagment.OnSkipLevel += OnAngerManagmentSkipLevel;
+			_angerManagment.OnCancel    += OnAngerManagmentCancel;
+			
+			_hudMenu.OnGamePause   += OnPauseGame;
+			_pauseMenu.OnGameResume += OnResumeGame;
+			_pauseMenu.OnSkipLevel  += OnSkipLevel;
+			_pauseMenu.OnGameReplay += OnReplayGame;
+			_completeMenu.OnGameRestart += OnRestartGame;
+			
+			_gems = new List<Gem>();
+			
+			LoadLevel(SingletonMonoBehaviour<GameManager>.Instance.WorldScene, SingletonMonoBehaviour<GameManager>.Instance.LevelNumber);
+		}
+
+		private void OnDestroy()
+		{
+			_angerManagment.OnSkipLevel -= OnAngerManagmentSkipLevel;
+			_angerManagment.OnCancel    -= OnAngerManagmentCancel;
+			
+			_hudMenu.OnGamePause    -= OnPauseGame;
+			_pauseMenu.OnGameResume -= OnResumeGame;
+			_pauseMenu.OnSkipLevel  -= OnSkipLevel;
+			_pauseMenu.OnGameReplay -= OnReplayGame;
+			_completeMenu.OnGameRestart -= OnRestartGame;
+
+			_portal.OnTeleportStarted  -= OnTeleportStarted;
+			_portal.OnTeleportFinished -= OnTeleportFinished;
+			
+			_player.OnPlayerStartDying -= OnPlayerStartDying;
+			_player.OnPlayerDied       -= OnPlayerDied;
+			
+			for (Int32 i = 0; i < _gems.Count; i++)
+			{
+				Gem gem = _gems[i];
+				gem.OnPickedUp -= OnPlayerCollectedGem;
+			}
+		}
+		#endregion
+
+		#region Logic
+		private void LoadLevel(GameScenes worldIndex, Int32 levelIndex)
+		{
+			LevelData   data      = ResourcesUtility.LoadLevel(worldIndex, levelIndex);
+			CharacterData character = data.Character;
+
+			_controlTypePopup.ControlType = character.Control;
+			
+			_title             = data.General.Title;
+			_hudMenu.TitleText = String.Format("{0} {1} - \"{2}\"", ScriptLocalization.Level, data.General.IndexNumber + 1, _title);
+			
+			_cachedRewardAmount = data.General.RewardAmount;
+			_rewardAmount       = _cachedRewardAmount; 
+
+			_totalGems   = 0;
+			DeathCount   = 0;
+
+			_passedDeathsToAngerManagment = 0;
+			_passedDeathsToInterstitial   = 0;
+			
+			_camera.LevelLength = new Vector2(data.Size.width, data.Size.height);
+			_camera.Prepare(data.Camera);
+			
+			_deathZone.Prepare(data.DeathZone);
+			
+			List<BrushData> brushes = data.Brushes;
+			for (Int32 i = 0; i < brushes.Count; i++)
+			{
+				BrushData brush = brushes[i];
+
+				switch (brush.Category)
+				{
+					case BrushCategory.Characters:
+					{
+						_player.Active     = true;
+						_player.Position   = brush.Position.ToVector2() - _camera.Center;
+						
+						_player.OnPlayerAppeared      += OnPlayerAppeared;
+						_player.OnPlayerTeleported    += OnPlayerTeleported;
+						_player.OnPlayerStartDying    += OnPlayerStartDying;
+						_player.OnPlayerDied          += OnPlayerDied;
+						
+						_player.Controller.MoveSpeed    = character.MoveSpeed;
+						_player.Controller.JumpHeight   = character.JumpHeight;
+						_player.Controller.TimeToJumpApex = character.TimeToJumpApex;
+						_player.Controller.Type           = character.Control;
+						_player.Flipped                 = brush.Flipped;
+						
+						AnimatorOverrideController controller = ResourcesUtility.LoadCharacterAnimator(SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SelectedCharacter);
+						_player.Animator.runtimeAnimatorController = controller;
+						_player.Prepare();
+						
+						break;
+					}
+
+					case BrushCategory.Misc:
+					{
+						Portal portal;
+						if (!brush.IsFake)
+						{
+							portal = _portal;
+
+							portal.OnTeleportStarted  += OnTeleportStarted;
+							portal.OnTeleportFinished += OnTeleportFinished;
+						}
+						else
+						{
+							portal = _objectGenerator.GetLevelObject<Portal>(brush.Category);
+						}
+						
+						portal.Active     = true;
+						portal.transform.parent = transform;
+						portal.Position   = brush.Position.ToVector2() - _camera.Center;
+						portal.Flipped    = brush.Flipped;
+						portal.IsFake     = brush.IsFake;
+						
+						break;
+					}
+
+					case BrushCategory.Platforms:
+					{
+						Platform platform = _objectGenerator.GetLevelObject<Platform>(brush.Category);
+						platform.Active = true;
+						platform.transform.parent = transform;
+						platform.Position = brush.Position.ToVector2() - _camera.Center;
+						platform.Sprite   = _platformSprites[brush.Index];
+						platform.Flipped  = brush.Flipped;
+						platform.IsFake   = brush.IsFake;
+						
+						break;
+					}
+
+					case BrushCategory.Obstacles:
+					{
+						Obstacle obstacle = _objectGenerator.GetLevelObject<Obstacle>(brush.Category);
+						
+						obstacle.Active = true;
+						obstacle.transform.parent = transform;
+						obstacle.Position = brush.Position.ToVector2() - _camera.Center;
+						obstacle.Flipped  = brush.Flipped;
+						obstacle.IsFake   = brush.IsFake;
+						obstacle.RotationZ = brush.RotationZ;
+						
+						break;
+					}
+
+					case BrushCategory.Collectables:
+					{
+						Gem gem = _objectGenerator.GetLevelObject<Gem>(brush.Category);
+						gem.Active = true;
+						gem.transform.parent = transform;
+						gem.Position = brush.Position.ToVector2() - _camera.Center;
+						gem.OnPickedUp += OnPlayerCollectedGem;
+						gem.IsFake = brush.IsFake;
+						
+						_gems.Add(gem);
+						if (!gem.IsFake)
+						{
+							_totalGems++;
+						}
+
+						break;
+					}
+				}
+			}
+
+			GemsCollected = 0;
+			ShowDialog();
+		}
+
+		private void ShowDialog()
+		{
+			if (!SingletonMonoBehaviour<GameManager>.Instance.ShouldShowTutorial)
+			{
+				_controlTypePopup.OnClose += OnControlTypeClosed;
+				SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_controlTypePopup);
+			}
+			else
+			{
+				switch (GameSettings.TutorialPhase)
+				{
+					case 0:
+					{
+						_systemPopup.TitleText = ScriptLocalization.Tutorial;
+						_systemPopup.BodyActive = true;
+						_systemPopup.BodyText = ScriptLocalization.TutorialMessage0;
+						_systemPopup.Type = SystemPopupType.TutorialStart;
+						_systemPopup.OkTitle = ScriptLocalization.Yes;
+						_systemPopup.CancelActive = true;
+						_systemPopup.CancelText = ScriptLocalization.Skip;
+						_systemPopup.CoinsActive = true;
+						_systemPopup.CoinsAmount = SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.TutorialReward;
+						_systemPopup.OnOkClicked += OnTutorialStartOk;
+						_systemPopup.OnCancelClicked += OnTutorialStartSkip;
+					
+						SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_systemPopup);
+						
+						break;
+					}
+						
+					case 4:
+					{
+						_systemPopup.TitleText = ScriptLocalization.Tutorial;
+						_systemPopup.BodyActive = true;
+						_systemPopup.BodyText = ScriptLocalization.TutorialMessage1;
+						_systemPopup.Type = SystemPopupType.TutorialEnd;
+						_systemPopup.OkTitle = ScriptLocalization.Ok;
+						_systemPopup.CancelActive = false;
+						_systemPopup.CoinsActive = false;
+						_systemPopup.OnOkClicked += OnTutorialEndOk;
+					
+						SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_systemPopup);
+						break;
+					}
+
+					default:
+					{
+						_player.AnimateAppearState();
+						break;
+					}
+				}
+			}
+		}
+
+		private void RestartLevel()
+		{
+			_player.Restart();
+			_camera.Restart(() =>
+			{
+				_deathZone.Restart();
+				_portal.Restart();
+				for (Int32 i = 0; i < _gems.Count; i++)
+				{
+					Gem gem = _gems[i];
+					gem.Restart();
+				}
+
+				SingletonMonoBehaviour<PluginsManager>.Instance.StartRecording(() =>
+				{
+					_player.AnimateAppearState();
+				});
+			});
+		}
+
+		private IEnumerator ReplayGame()
+		{
+			_passedDeathsToAngerManagment = 0;
+			_passedDeathsToInterstitial   = 0;
+			
+			_rewardAmount = _cachedRewardAmount;
+			DeathCount = 0;
+			GemsCollected = 0;
+
+			_levelSkipped     = false;
+			_wasPlayerRunning = false;
+
+			yield return StartCoroutine(UnPauseGame());
+
+			if (_camera.IsFollowing)
+			{
+				_camera.IsFollowing = false;
+				_player.AnimateIdleState();
+				
+				yield return new WaitForEndOfFrame();
+
+				RestartLevel();
+			}
+		}
+		
+		private void OnApplicationPause(Boolean paused)
+		{
+			if (paused && _player.IsRunning)
+			{
+				OnPauseGame();
+			}       
+		}
+
+		private IEnumerator PauseGame()
+		{
+			SingletonMonoBehaviour<PluginsManager>.Instance.PauseRecording();
+			
+			_wasPlayerRunning   = _player.IsRunning;
+			_player.IsRunning   = false;
+			
+			SingletonMonoBehaviour<AudioManager>.Instance.PauseCharacterSound();
+			
+			yield return new WaitForEndOfFrame();
+
+			Time.timeScale = 0f;
+
+			_pauseMenu.DeathCount = DeathCount;
+			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_pauseMenu);
+		}
+
+		private IEnumerator UnPauseGame()
+		{
+			SingletonMonoBehaviour<PluginsManager>.Instance.ResumeRecording();
+			
+			SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+			Time.timeScale = 1f;
+			    
+			yield return new WaitForEndOfFrame();
+			SingletonMonoBehaviour<AudioManager>.Instance.ResumeCharacterSound();
+			
+			_player.IsRunning = _wasPlayerRunning;
+		}
+		
+		private IEnumerator SkipLevel(Boolean fromAngerManagment = false)
+		{
+			_passedDeathsToAngerManagment = 0;
+			_passedDeathsToInterstitial   = 0;
+			
+			_rewardAmount = 0;
+			DeathCount = 0;
+			GemsCollected = 0;
+			
+			_levelSkipped     = true;
+			_wasPlayerRunning = false;
+			
+			yield return StartCoroutine(UnPauseGame());
+
+			while (!_camera.IsFollowing &&
+			       !fromAngerManagment)
+			{
+				yield return null;
+			}
+			
+			_player.Disable();
+			_camera.IsFollowing = false;
+			
+			yield return new WaitForEndOfFrame();
+			
+			_player.AnimateTeleportState();
+			_portal.Interact();
+
+			SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SkippedLevelsCount++;
+			SingletonMonoBehaviour<GameManager>.Instance.SyncPlayerData();
+
+			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("Hacker"))
+			{
+				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("Hacker", SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SkippedLevelsCount);
+			}
+
+			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("DontSkip"))
+			{
+				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("DontSkip", SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SkippedLevelsCount);
+			}
+		}
+
+		private IEnumerator ShowAngerManagment()
+		{
+			SingletonMonoBehaviour<PluginsManager>.Instance.PauseRecording();
+			
+			_wasPlayerRunning = _player.IsRunning;
+			_player.IsRunning = false;
+			
+			SingletonMonoBehaviour<AudioManager>.Instance.PauseCharacterSound();
+			
+			yield return new WaitForEndOfFrame();
+
+			Time.timeScale = 0f;
+
+			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_angerManagment);
+		}
+
+		private IEnumerator HideAngerManagment()
+		{
+			SingletonMonoBehaviour<PluginsManager>.Instance.ResumeRecording();
+			
+			SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+			Time.timeScale = 1f;
+			    
+			yield return new WaitForEndOfFrame();
+			
+			SingletonMonoBehaviour<AudioManager>.Instance.ResumeCharacterSound();
+			_player.IsRunning = _wasPlayerRunning;
+
+			RestartLevel();
+		}
+		#endregion
+		
+		#region Handlers
+		private void OnPlayerAppeared()
+		{
+			if (!SingletonMonoBehaviour<GameManager>.Instance.ShouldShowTutorial)
+			{
+				_player.IsRunning = true;
+			}
+			else
+			{
+				Tutorial tutorial = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<Tutorial>();
+				tutorial.ControlType = _player.Controller.Type;
+				tutorial.OnCompleted += OnTutorialCompleted;
+				
+				SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(SingletonMonoBehaviour<UIManager>.Instance.GetWindow<Tutorial>());
+			}
+		}
+
+		private void OnPlayerTeleported()
+		{
+			_player.IsRunning = false;
+		}
+
+		private void OnPlayerStartDying(Single duration)
+		{
+			_camera.Shake(duration);
+			
+			_passedDeathsToAngerManagment++;
+			_passedDeathsToInterstitial++;
+			
+			DeathCount++;
+			GemsCollected = 0;
+
+			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("BetterDead") &&
+			    DeathCount >= SingletonMonoBehaviour<GameManager>.Instance.GetAchievementById("BetterDead").TargetCount)
+			{
+				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("BetterDead", DeathCount);
+			}
+			else if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("Ouch") &&
+			         DeathCount >= SingletonMonoBehaviour<GameManager>.Instance.GetAchievementById("Ouch").TargetCount)
+			{
+				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("Ouch", DeathCount);
+			}
+		}
+
+		private void OnPlayerDied()
+		{
+			SingletonMonoBehaviour<PluginsManager>.Instance.StopRecording(() =>
+			{
+				Boolean shouldShowAngerManagment = ShouldShowAngerManagment();
+				Boolean shouldShowInterstitial   = ShouldShowInterstitial(shouldShowAngerManagment);
+
+				if (!shouldShowInterstitial &&
+				    !shouldShowAngerManagment)
+				{
+					RestartLevel();
+				}
+			});
+		}
+
+		private Boolean ShouldShowAngerManagment()
+		{
+			if (_passedDeathsToAngerManagment >= SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.DeathsToAngerManagment)
+			{
+				_passedDeathsToAngerManagment = 0;
+				StartCoroutine(ShowAngerManagment());
+					
+				return true;
+			}
+			
+			return false;
+		}
+
+		private Boolean ShouldShowInterstitial(Boolean shouldShowAngerManagment)
+		{
+			if (_passedDeathsToInterstitial >= SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.DeathsToInterstitial)
+			{
+				_passedDeathsToInterstitial = 0;
+				if (!shouldShowAngerManagment)
+				{
+					SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide += OnInterstitialAdHide;
+					SingletonMonoBehaviour<PluginsManager>.Instance.ShowInterstitialAd();
+				}
+				
+				return true;
+			} 
+			if (_passedDeathsToInterstitial == SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.DeathsToInterstitial / 2)
+			{
+				SingletonMonoBehaviour<PluginsManager>.Instance.FetchInterstitialAd();
+			}
+
+			return false;
+		}
+
+		private void OnTeleportStarted()
+		{
+			_hudMenu.PauseButtonEnabled = false;
+
+			if (SingletonMonoBehaviour<PluginsManager>.Instance.ShouldShowCompleteInterstitial)
+			{
+				SingletonMonoBehaviour<PluginsManager>.Instance.FetchInterstitialAd();
+			}
+		}
+
+		private void OnTeleportFinished()
+		{
+			SingletonMonoBehaviour<PluginsManager>.Instance.StopRecording(() =>
+			{
+				if (GameSettings.TutorialPhase < 5 && 
+				    SingletonMonoBehaviour<UIManager>.Instance.IsWindowOpen(SingletonMonoBehaviour<UIManager>.Instance.GetWindow<Tutorial>()))
+				{
+					SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+					CompleteLevel();
+				}
+				else if (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber >= SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.FirstInterstitialLevel)
+				{
+					if (SingletonMonoBehaviour<PluginsManager>.Instance.ShouldShowCompleteInterstitial)
+					{
+						SingletonMonoBehaviour<PluginsManager>.Instance.PassedLevelsToInterstitial = 0;
+						SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide       = () => CompleteLevel();
+						SingletonMonoBehaviour<PluginsManager>.Instance.ShowInterstitialAd();
+					}
+					else
+					{
+						SingletonMonoBehaviour<PluginsManager>.Instance.PassedLevelsToInterstitial++;
+						CompleteLevel();
+					}
+				}
+				else
+				{
+					CompleteLevel();
+				}
+			});
+		}
+
+		private void CompleteLevel()
+		{
+			switch (SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SelectedCharacter)
+			{
+				case Character.Slime:
+					_rewardAmount++;
+					break;
+				
+				case Character.Bookface:
+					GemsCollected = _totalGems;
+					break;
+				
+				case Character.Zombie:
+					DeathCount = Mathf.FloorToInt(_deathCount / 2);
+					break;
+				
+				case Character.Ghost:
+					_rewardAmount *= 2;
+					break;
+				
+				case Character.Skeleton:
+					DeathCount = 0;
+					break;
+			}
+			
+			Int32 coinsAmount = (_deathCount > _rewardAmount ? 0 : _rewardAmount - _deathCount) * (_gemsCollected + 1);
+			
+			SingletonMonoBehaviour<GameManager>.Instance.PlayerCoins += coinsAmount;
+			
+			String        worldName      = SingletonMonoBehaviour<GameManager>.Instance.WorldScene.ToString();
+			WorldSaveData data           = SingletonMonoBehaviour<GameManager>.Instance.SaveData[SingletonMonoBehaviour<GameManager>.Instance.WorldScene];
+			LevelSaveData levelSaveData  = data.Levels[SingletonMonoBehaviour<GameManager>.Instance.LevelNumber];
+			
+			Int32 passedDeaths           = levelSaveData.Deaths;
+			Int32 passedGems             = levelSaveData.CollectedGems;
+			
+			Int32 deathDifference        = _deathCount    - passedDeaths;
+			Int32 gemsCollectedDifference = _gemsCollected - passedGems;
+            
+			levelSaveData.Deaths          += deathDifference;
+			levelSaveData.CollectedGems   += gemsCollectedDifference;
+			data.Deaths                   += deathDifference;
+			data.CollectedGems            += gemsCollectedDifference;
+
+			if (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber + 1 > data.LastUnlockedLevel)
+			{
+				data.LastUnlockedLevel = SingletonMonoBehaviour<GameManager>.Instance.LevelNumber + 1;
+			}
+			
+			_completeMenu.LevelToLoad    = SingletonMonoBehaviour<GameManager>.Instance.LevelNumber + 1;
+			_completeMenu.WorldToLoad    = (Int32)SingletonMonoBehaviour<GameManager>.Instance.WorldScene;
+			_completeMenu.SceneToLoad    = SingletonMonoBehaviour<GameManager>.Instance.WorldScene;
+			_completeMenu.Title          = _title;
+			_completeMenu.RewardAmount   = _rewardAmount;
+			_completeMenu.DeathCount     = _deathCount;
+			_completeMenu.GemsCollected  = _gemsCollected;
+			_completeMenu.TotalGems      = _totalGems;
+			_completeMenu.Result         = coinsAmount;
+			_completeMenu.Progress       = (Single)data.LastUnlockedLevel / data.Levels.Count;
+			_completeMenu.LevelSkipped   = _levelSkipped;
+
+			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_completeMenu);
+			
+			_hudMenu.PauseButtonEnabled = true;
+
+			if (_completeMenu.LevelToLoad >= data.Levels.Count)
+			{
+				if (!SingletonMonoBehaviour<GameManager>.Instance.IsWorldCompleted(SingletonMonoBehaviour<GameManager>.Instance.WorldScene))
+				{
+					SingletonMonoBehaviour<GameManager>.Instance.CompleteWorld(SingletonMonoBehaviour<GameManager>.Instance.WorldScene);
+				
+					SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+					{
+						Category = "Game",
+						Action   = "WorldCompleted",
+						Label    = String.Format("{0}", SingletonMonoBehaviour<GameManager>.Instance.WorldIndex),
+						Deaths   = data.Deaths.ToString()
+					});
+				}
+
+				if (SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex > 0 && 
+				    !SingletonMonoBehaviour<GameManager>.Instance.IsCharacterUnlocked(SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex))
+				{
+					SingletonMonoBehaviour<GameManager>.Instance.UnlockCharacter(SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex);
+					SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx("NewCharacterUnlocked");
+					
+					SystemPopup popup = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<SystemPopup>();
+					popup.TitleText = ScriptLocalization.Info;
+					popup.BodyActive = true;
+					popup.BodyText = ScriptLocalization.NewCharacter;
+					popup.Type = (String.Format("{0}Unlocked", ((Character)SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex).ToString())).ToEnum<SystemPopupType>();
+					popup.OkTitle = ScriptLocalization.Ok;
+					popup.CancelActive = false;
+					popup.CoinsActive = false;
+					popup.OnOkClicked = () =>
+					{
+						SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+						{
+							Category = "Characters",
+							Action   = "CharacterUnlock",
+							Label    = SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex.ToString(),
+							Value    = 0
+						});
+					}; 
+					
+					SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(popup);
+				}
+
+				_completeMenu.LevelToLoad = 0;
+				_completeMenu.WorldToLoad++;
+				_completeMenu.SceneToLoad = (GameScenes)_completeMenu.WorldToLoad;
+				
+				if (_completeMenu.WorldToLoad > SingletonMonoBehaviour<GameManager>.Instance.TotalGameScenesCount - 1)
+				{
+					SingletonMonoBehaviour<GameManager>.Instance.DefaultMenu = MenuType.MainMenu;
+					_completeMenu.SceneToLoad = GameScenes.Menu;
+
+					SystemPopup popup = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<SystemPopup>();
+					popup.TitleText = ScriptLocalization.Info;
+					popup.BodyActive = true;
+					popup.BodyText = ScriptLocalization.GameCompleted;
+					popup.Type = SystemPopupType.GameCompleted;
+					popup.OkTitle = ScriptLocalization.Ok;
+					popup.CancelActive = false;
+					popup.CoinsActive = false;
+					popup.OnOkClicked = () => SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+					{
+						Category = "Game",
+						Action   = "GameCompleted"
+					}); 
+					
+					SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(popup);
+				}
+			}
+			else if (_completeMenu.LevelToLoad >= data.Levels.Count / 2 && 
+			         _completeMenu.WorldToLoad + 1 <= SingletonMonoBehaviour<GameManager>.Instance.TotalGameScenesCount - 1 &&
+			         !SingletonMonoBehaviour<GameManager>.Instance.IsWorldUnlocked((GameScenes)(_completeMenu.WorldToLoad + 1)))
+			{
+				SingletonMonoBehaviour<GameManager>.Instance.UnlockWorld((GameScenes)(_completeMenu.WorldToLoad + 1));
+				SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx("NewCharacterUnlocked");
+				
+				SystemPopup popup = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<SystemPopup>();
+				popup.TitleText = ScriptLocalization.Info;
+				popup.BodyActive = true;
+				popup.BodyText = String.Format(ScriptLocalization.WorldUnlocked, SingletonMonoBehaviour<GameManager>.Instance.LocalizedWorldName((GameScenes)(_completeMenu.WorldToLoad + 1)));
+				popup.Type = (String.Format("{0}Unlocked", ((GameScenes)(_completeMenu.WorldToLoad + 1)).ToString())).ToEnum<SystemPopupType>();
+				popup.OkTitle = ScriptLocalization.Ok;
+				popup.CancelActive = false;
+				popup.CoinsActive = false;
+				popup.OnOkClicked = () =>
+				{
+					_completeMenu.NewWorldUnlocked = true;
+					SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+					{
+						Category = "Game",
+						Action   = "WorldUnlockPass",
+						Label    = String.Format("{0}", (GameScenes)(_completeMenu.WorldToLoad + 1))
+					});
+				}; 
+					
+				SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(popup);
+				
+				LevelSaveData nextLevelData = data.Levels[_completeMenu.LevelToLoad];
+				nextLevelData.Locked = false;
+				
+				_completeMenu.SceneToLoad = SingletonMonoBehaviour<GameManager>.Instance.WorldScene;
+			}
+			else
+			{
+				LevelSaveData nextLevelData = data.Levels[_completeMenu.LevelToLoad];
+				nextLevelData.Locked = false;
+				
+				_completeMenu.SceneToLoad = SingletonMonoBehaviour<GameManager>.Instance.WorldScene;
+			}
+
+			ResourcesUtility.SaveDataToBson(data, worldName, "dat");
+
+			AnalyticsEvent logEvent = new AnalyticsEvent
+			{
+				Category = "Game",
+				Action   = "LevelCompleted",
+				Label    = String.Format("{0}-{1}", SingletonMonoBehaviour<GameManager>.Instance.WorldIndex, SingletonMonoBehaviour<GameManager>.Instance.LevelNumber),
+				Value    = coinsAmount,
+                Deaths = _deathCount.ToString(),
+                TotalGems = _totalGems.ToString(),
+                CollectedGems = _gemsCollected.ToString()
+			};
+			
+			SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(logEvent);
+			SingletonMonoBehaviour<PluginsManager>.Instance.ReportRemarketing(logEvent);
+
+			if (SingletonMonoBehaviour<GameManager>.Instance.IsWorldCompleted(SingletonMonoBehaviour<GameManager>.Instance.WorldScene))
+			{
+				SingletonMonoBehaviour<GameManager>.Instance.ReportScore(SingletonMonoBehaviour<GameManager>.Instance.WorldLeaderboardId, data.Deaths);
+			}
+			
+			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked(SingletonMonoBehaviour<GameManager>.Instance.WorldAchievementId))
+			{
+				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement(SingletonMonoBehaviour<GameManager>.Instance.WorldAchievementId, _completeMenu.LevelToLoad);
+			}
+
+			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked(SingletonMonoBehaviour<GameManager>.Instance.WorldCoinsAchievementId))
+			{
+				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement(SingletonMonoBehaviour<GameManager>.Instance.WorldCoinsAchievementId, data.CollectedGems);
+			}
+			
+			if (DeathCount == 0 && GemsCollected == _totalGems)
+			{
+				switch (SingletonMonoBehaviour<GameManager>.Instance.WorldScene)
+				{
+					case GameScenes.Forest:
+					{
+						switch (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber)
+						{
+							case 19:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("ItalianPlumber"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("ItalianPlumber", 1);
+								}
+						
+								break;
+							}
+
+							case 36:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("NoKnock"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("NoKnock", 1);
+								}
+						
+								break;
+							}
+
+							case 59:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("LuxTown"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("LuxTown", 1);
+								}
+						
+								break;
+							}
+						}
+				
+						break;
+					}
+
+					case GameScenes.Castle:
+					{
+						switch (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber)
+						{
+							case 23:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("NoCavities"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("NoCavities", 1);
+								}
+						
+								break;
+							}
+							
+							case 31:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("GreedGood"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("GreedGood", 1);
+								}
+						
+								break;
+							}
+							
+							case 59:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("GetDog"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("GetDog", 1);
+								}
+						
+								break;
+							}
+						}
+				
+						break;
+					}
+
+					case GameScenes.Cave:
+					{
+						switch (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber)
+						{
+							case 16:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("FinalEcho"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("FinalEcho", 1);
+								}
+						
+								break;
+							}
+							
+							case 40:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("ComplexMind"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("ComplexMind", 1);
+								}
+						
+								break;
+							}
+							
+							case 59:
+							{
+								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("NoOne"))
+								{
+									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("NoOne", 1);
+								}
+						
+								break;
+							}
+						}
+				
+						break;
+					}
+				}
+			}
+			
+			SingletonMonoBehaviour<PluginsManager>.Instance.UniRateLogEvent();
+		}
+
+		private void OnPlayerCollectedGem()
+		{
+			GemsCollected++;
+		}
+
+		private void OnPauseGame()
+		{
+			StartCoroutine(PauseGame());
+		}
+
+		private void OnResumeGame()
+		{
+			StartCoroutine(UnPauseGame());
+		}
+
+		private void OnSkipLevel()
+		{
+			StartCoroutine(SkipLevel());
+		}
+		
+		private void OnRestartGame()
+		{
+			_passedDeathsToAngerManagment = 0;
+			_passedDeathsToInterstitial   = 0;
+			
+			_rewardAmount = _cachedRewardAmount;
+			DeathCount = 0;
+			GemsCollected = 0;
+
+			_levelSkipped     = false;
+
+			SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+			RestartLevel();
+		}
+
+		private void OnReplayGame()
+		{
+			StartCoroutine(ReplayGame());
+		}
+
+		private void OnAngerManagmentCancel()
+		{
+			StartCoroutine(HideAngerManagment());
+		}
+		
+		private void OnAngerManagmentSkipLevel()
+		{
+			StartCoroutine(SkipLevel(true));
+		}
+		
+		private void OnInterstitialAdHide()
+		{
+			SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide -= OnInterstitialAdHide;
+		
+			RestartLevel();
+		}
+
+		private void OnControlTypeClosed()
+		{
+			_controlTypePopup.OnClose -= OnControlTypeClosed;
+
+			SingletonMonoBehaviour<PluginsManager>.Instance.StartRecording(() =>
+			{
+				_player.AnimateAppearState();
+			});
+		}
+
+		private void OnTutorialStartOk()
+		{
+			_systemPopup.OnOkClicked -= OnTutorialStartOk;
+			_systemPopup.OnCancelClicked -= OnTutorialStartSkip;
+			
+			_player.AnimateAppearState();
+			
+			SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+			{
+				Category = "Game",
+				Action   = "TutorialStarted"
+			});
+		}
+
+		private void OnTutorialStartSkip()
+		{
+			_systemPopup.OnOkClicked -= OnTutorialStartOk;
+			_systemPopup.OnCancelClicked -= OnTutorialStartSkip;
+			
+			GameSettings.TutorialPhase = 5;
+			
+			ShowDialog();
+			
+			SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+			{
+				Category = "Game",
+				Action   = "TutorialSkipped"
+			});
+		}
+		
+		private void OnTutorialCompleted()
+		{
+			Tutorial tutorial = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<Tutorial>();
+			tutorial.OnCompleted -= OnTutorialCompleted;
+
+			GameSettings.TutorialPhase++;
+			
+			SingletonMonoBehaviour<PluginsManager>.Instance.StartRecording(() =>
+			{
+				_player.IsRunning = true;
+			});
+		}
+
+		private void OnTutorialEndOk()
+		{
+			_systemPopup.OnOkClicked -= OnTutorialEndOk;
+
+			GameSettings.TutorialPhase++;
+
+			_systemPopup.TitleText = ScriptLocalization.CoinsReceived;
+			_systemPopup.BodyActive = false;
+			_systemPopup.Type = SystemPopupType.CoinsReceived;
+			_systemPopup.OkTitle = ScriptLocalization.Ok;
+			_systemPopup.CancelActive = false;
+			_systemPopup.CoinsActive = true;
+			_systemPopup.CoinsAmount = SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.TutorialReward;
+			_systemPopup.OnOkClicked = () =>
+			{
+				ShowDialog();
+			
+				SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+				{
+					Category = "Game",
+					Action   = "TutorialCompleted"
+				});				
+			};
+			
+			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_systemPopup);
+		}
+		#endregion
+	}
+}
