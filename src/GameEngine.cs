@@ -794,7 +794,7 @@ namespace PixelRun
 			
 			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked(SingletonMonoBehaviour<GameManager>.Instance.WorldAchievementId))
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement(SingletonMonoBehaviour<GameManager>.Instance.WorldAchievementId, _completeMenu.LevelToLoad);
+				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement(SingletonMonoBehaviour<GameManager>.Instance.WorldAchievementId, SingletonMonoBehaviour<GameManager>.Instance.LevelNumber + 1);
 			}
 
 			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked(SingletonMonoBehaviour<GameManager>.Instance.WorldCoinsAchievementId))

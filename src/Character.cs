@@ -1,0 +1,12 @@
+namespace PixelRun
+{
+	public enum Character
+	{
+		Pixel,
+		Slime,
+		Bookface,
+		Zombie,
+		Ghost,
+		Skeleton
+	}
+}

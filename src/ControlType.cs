@@ -1,0 +1,9 @@
+namespace PixelRun
+{
+	public enum ControlType
+	{
+		Tap,
+		Hold,
+		DoubleTap
+	}
+}

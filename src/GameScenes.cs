@@ -1,0 +1,10 @@
+namespace PixelRun
+{
+	public enum GameScenes
+	{
+		Menu,
+		Forest,
+		Castle,
+		Cave
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace PixelRun
+{
+	[Serializable]
+	public class InAppDataWithId : InAppData
+	{
+		public string Id;
+	}
+}

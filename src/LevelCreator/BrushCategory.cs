@@ -1,0 +1,11 @@
+namespace PixelRun.LevelCreator
+{
+	public enum BrushCategory
+	{
+		Characters,
+		Misc,
+		Platforms,
+		Obstacles,
+		Collectables
+	}
+}

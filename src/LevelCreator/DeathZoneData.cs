@@ -1,0 +1,10 @@
+using System;
+
+namespace PixelRun.LevelCreator
+{
+	[Serializable]
+	public class DeathZoneData
+	{
+		public float PositionY;
+	}
+}

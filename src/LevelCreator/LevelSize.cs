@@ -1,0 +1,11 @@
+using System;
+
+namespace PixelRun.LevelCreator
+{
+	[Serializable]
+	public class LevelSize
+	{
+		public float width;
+		public float height;
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+
+namespace PixelRun
+{
+	[RequireComponent(typeof(Collider2D))]
+	public class LevelObject : MonoBehaviour
+	{
+		#region Fields
+		private Boolean _isFake;
+
+		public Boolean Active
+		{
+			get { return gameObject.activeSelf; }
+			set { gameObject.SetActive(value); }
+		}
+
+		public Vector2 Position
+		{
+			get { return new Vector2(transform.position.x, transform.position.y); }
+			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
+		}
+
+		public Boolean Flipped
+		{
+			get { return transform.localScale.x < 0f; }
+			set
+			{
+				Vector3 scale = transform.localScale;
+				scale.x = Mathf.Abs(scale.x) * (value ? -1f : 1f);
+				transform.localScale = scale;
+			}
+		}
+
+		public Boolean IsFake
+		{
+			get { return _isFake; }
+			set { _isFake = value; }
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,8 @@
+namespace PixelRun
+{
+	public enum MobilePlatform
+	{
+		Android,
+		iOS
+	}
+}

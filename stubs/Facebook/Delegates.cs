@@ -1,0 +1,9 @@
+// Stand-in for the Facebook SDK: the callback types.
+namespace Facebook.Unity
+{
+	public delegate void InitDelegate();
+
+	public delegate void HideUnityDelegate(bool isUnityShown);
+
+	public delegate void FacebookDelegate<T>(T result) where T : IResult;
+}

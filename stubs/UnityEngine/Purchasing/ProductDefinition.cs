@@ -1,0 +1,16 @@
+// Stand-in for the in-app billing API (Unity IAP): a product id and type.
+namespace UnityEngine.Purchasing
+{
+	public class ProductDefinition
+	{
+		public ProductDefinition(string id, ProductType type)
+		{
+			this.id = id;
+			this.type = type;
+		}
+
+		public string id { get; private set; }
+
+		public ProductType type { get; private set; }
+	}
+}
