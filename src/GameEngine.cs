@@ -580,7 +580,7 @@ namespace PixelRun
 					if (SingletonMonoBehaviour<PluginsManager>.Instance.ShouldShowCompleteInterstitial)
 					{
 						SingletonMonoBehaviour<PluginsManager>.Instance.PassedLevelsToInterstitial = 0;
-						SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide       = () => CompleteLevel();
+						SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide       = () => { SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide = null; CompleteLevel(); };
 						SingletonMonoBehaviour<PluginsManager>.Instance.ShowInterstitialAd();
 					}
 					else
