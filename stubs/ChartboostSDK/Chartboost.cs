@@ -1,6 +1,7 @@
 // Stand-in for the Chartboost ad SDK: a component of the first scene that starts the service;
 // cache... keeps an ad for a location and reports it cached, show... prints and uses it up.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -22,8 +23,10 @@ namespace ChartboostSDK
 
 		public static event Action<CBLocation, CBImpressionError> didFailToLoadMoreApps;
 
-		private void Start()
+		// The SDK reports its start a frame later, after the game's Start has subscribed.
+		private IEnumerator Start()
 		{
+			yield return null;
 			Console.WriteLine("[Chartboost] Initialize");
 			if (didInitialize != null)
 			{
