@@ -19,11 +19,6 @@ public class UniRate
 		get { return _instance; }
 	}
 
-	public int EventCount
-	{
-		get { return _eventCount; }
-	}
-
 	public void LogEvent(bool canPromptForRating)
 	{
 		_eventCount++;

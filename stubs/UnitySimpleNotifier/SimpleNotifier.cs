@@ -8,11 +8,6 @@ namespace UnitySimpleNotifier
 	{
 		private static readonly List<Tuple<DateTime, string, string>> _scheduled = new List<Tuple<DateTime, string, string>>();
 
-		public static List<Tuple<DateTime, string, string>> Scheduled
-		{
-			get { return _scheduled; }
-		}
-
 		public static void RegisterForNotifications()
 		{
 			Console.WriteLine("[SimpleNotifier] RegisterForNotifications");
