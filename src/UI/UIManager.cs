@@ -21,11 +21,18 @@ namespace PixelRun.UI
 			return GetComponentsInChildren<T>(true).FirstOrDefault();
 		}
 
+		/// <summary>
+		/// Puts the window on top; a window that is already open is not opened a second time.
+		/// </summary>
 		public void OpenWindow(Window window)
 		{
+			bool isOpen = IsWindowOpen(window);
 			_openedWindows.Remove(window);
 			_openedWindows.Add(window);
-			window.Open();
+			if(!isOpen)
+			{
+				window.Open();
+			}
 		}
 
 		/// <summary>
