@@ -5,7 +5,7 @@ namespace PixelRun.Host
 {
 	/// <summary>
 	/// The start: does the engine's part for the game's scripts and reads typed commands.
-	/// Usage: PixelRun World Level [--link URL], then commands on standard input.
+	/// Usage: dotnet run --project host -- World Level [--link URL], then commands on standard input.
 	/// </summary>
 	public static class Program
 	{

@@ -33,12 +33,6 @@ namespace PixelRun.UI
 			StartCoroutine(Spin(PickItem()));
 		}
 
-		public void OnBackButtonClicked()
-		{
-			AudioManager.Instance.PlaySfx("ButtonClicked");
-			UIManager.Instance.CloseActiveWindow();
-		}
-
 		private WheelItem PickItem()
 		{
 			List<WheelItem> items = PluginsManager.Instance.RemoteData.WheelItems;

@@ -10,11 +10,6 @@ namespace UnityEngine
 		English
 	}
 
-	public enum RuntimePlatform
-	{
-		Android
-	}
-
 	public static class Application
 	{
 		private static string _persistentDataPath;
@@ -62,11 +57,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage
 		{
 			get { return SystemLanguage.English; }
-		}
-
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.Android; }
 		}
 
 		public static bool isMobilePlatform

@@ -30,11 +30,6 @@ namespace UnityEngine
 		{
 			return _gameObject.GetComponentsInChildren<T>(includeInactive);
 		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			_gameObject.SendMessage(methodName, value);
-		}
 	}
 
 	public class Behaviour : Component

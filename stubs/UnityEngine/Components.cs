@@ -24,7 +24,6 @@ namespace UnityEngine
 	{
 		private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 		private RuntimeAnimatorController _controller;
-		internal string _lastTrigger;
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
@@ -32,9 +31,9 @@ namespace UnityEngine
 			set { _controller = value; }
 		}
 
+		// The stand-in plays no animation, so a trigger changes nothing.
 		public void SetTrigger(string name)
 		{
-			_lastTrigger = name;
 		}
 
 		public void SetBool(string name, bool value)

@@ -30,11 +30,6 @@ namespace UnityEngine
 			EngineLoop.Stop(c => c == routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			EngineLoop.Stop(c => c._routine == routine);
-		}
-
 		public void StopCoroutine(string methodName)
 		{
 			EngineLoop.Stop(c => c._owner == this && c._name == methodName);

@@ -1,6 +1,4 @@
 // Stand-in for the engine (Unity): the base of every engine object.
-using System;
-
 namespace UnityEngine
 {
 	public class Object
@@ -26,11 +24,6 @@ namespace UnityEngine
 			return !(a == b);
 		}
 
-		public static implicit operator bool(Object o)
-		{
-			return o != null;
-		}
-
 		public override bool Equals(object other)
 		{
 			return other is Object o ? this == o : other == null && _destroyed;
@@ -39,18 +32,6 @@ namespace UnityEngine
 		public override int GetHashCode()
 		{
 			return base.GetHashCode();
-		}
-
-		public static void Destroy(Object obj)
-		{
-			if (obj is GameObject go)
-			{
-				go.DestroyNow();
-			}
-			else if (obj is Component c && !(c is Transform) && !c._destroyed)
-			{
-				c.gameObject.RemoveComponent(c);
-			}
 		}
 
 		public static void DontDestroyOnLoad(Object target)

@@ -7,9 +7,6 @@ namespace UnityEngine
 {
 	public enum DeviceType
 	{
-		Unknown,
-		Handheld,
-		Console,
 		Desktop
 	}
 
@@ -45,24 +42,18 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
-
-		public override string ToString()
-		{
-			return string.Format("{0} x {1} @ {2}Hz", width, height, refreshRate);
-		}
 	}
 
 	public static class Screen
 	{
-		// The first frame buffer's size if the machine has one, else a fixed 1920 x 1080 @ 60Hz.
+		// The first frame buffer's size if the machine has one, else a fixed 1920 x 1080.
 		public static Resolution currentResolution
 		{
 			get
 			{
 				string file = "/sys/class/graphics/fb0/virtual_size";
 				string[] size = File.Exists(file) ? File.ReadAllText(file).Trim().Split(',') : new[] { "1920", "1080" };
-				return new Resolution { width = int.Parse(size[0]), height = int.Parse(size[1]), refreshRate = 60 };
+				return new Resolution { width = int.Parse(size[0]), height = int.Parse(size[1]) };
 			}
 		}
 	}

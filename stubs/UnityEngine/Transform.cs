@@ -51,16 +51,6 @@ namespace UnityEngine
 			set { _eulerAngles = value; }
 		}
 
-		public int childCount
-		{
-			get { return _children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return _children[index];
-		}
-
 		internal void CopyTo(Transform other)
 		{
 			other._gameObject = _gameObject;

@@ -5,19 +5,9 @@ namespace UnityEngine.Events
 
 	public class UnityEvent
 	{
-		private UnityAction _listeners;
-
+		// The host presses a button by calling its handler by name (`click`), so listeners are not kept.
 		public void AddListener(UnityAction call)
 		{
-			_listeners += call;
-		}
-
-		public void Invoke()
-		{
-			if (_listeners != null)
-			{
-				_listeners();
-			}
 		}
 	}
 }

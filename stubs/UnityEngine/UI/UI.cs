@@ -47,7 +47,7 @@ namespace UnityEngine.UI
 			set { _fillAmount = value; }
 		}
 
-		// Sizes the image to its sprite; a placeholder sprite has no size.
+		// The engine sizes the image to its sprite; a placeholder sprite has no size, so nothing changes.
 		public void SetNativeSize()
 		{
 		}
