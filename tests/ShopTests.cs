@@ -53,8 +53,8 @@ namespace PixelRun.Tests
 		public void BuyingIsDeclinedAndACompletedPurchaseGrantsIt()
 		{
 			OpenShop();
-			string declined = Run("click Shop OnStoreItemClicked 3");
-			Assert.Contains("[Purchasing] InitiatePurchase " + AllId + " declined", declined);
+			Item(3).Button.onClick.Invoke();
+			Assert.Contains("[Purchasing] InitiatePurchase " + AllId + " declined", Output);
 			Assert.False(Game.IsItemPurchased(AllId));
 			Assert.False(IsOpen<SystemPopup>());
 

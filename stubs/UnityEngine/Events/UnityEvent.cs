@@ -5,9 +5,19 @@ namespace UnityEngine.Events
 
 	public class UnityEvent
 	{
-		// The host presses a button by calling its handler by name (`click`), so listeners are not kept.
+		private UnityAction _listeners;
+
 		public void AddListener(UnityAction call)
 		{
+			_listeners += call;
+		}
+
+		public void Invoke()
+		{
+			if (_listeners != null)
+			{
+				_listeners();
+			}
 		}
 	}
 }
