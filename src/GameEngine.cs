@@ -273,8 +273,8 @@ namespace PixelRun
 						_systemPopup.CancelText = ScriptLocalization.Skip;
 						_systemPopup.CoinsActive = true;
 						_systemPopup.CoinsAmount = SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.TutorialReward;
-						_systemPopup.OnOkClicked += OnTutorialStartOk;
-						_systemPopup.OnCancelClicked += OnTutorialStartSkip;
+						_systemPopup.OnOkClicked = OnTutorialStartOk;
+						_systemPopup.OnCancelClicked = OnTutorialStartSkip;
 					
 						SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_systemPopup);
 						
@@ -290,7 +290,7 @@ namespace PixelRun
 						_systemPopup.OkTitle = ScriptLocalization.Ok;
 						_systemPopup.CancelActive = false;
 						_systemPopup.CoinsActive = false;
-						_systemPopup.OnOkClicked += OnTutorialEndOk;
+						_systemPopup.OnOkClicked = OnTutorialEndOk;
 					
 						SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_systemPopup);
 						break;
@@ -656,6 +656,7 @@ namespace PixelRun
 			_completeMenu.Result         = coinsAmount;
 			_completeMenu.Progress       = (Single)data.LastUnlockedLevel / data.Levels.Count;
 			_completeMenu.LevelSkipped   = _levelSkipped;
+			_completeMenu.NewWorldUnlocked = false;
 
 			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_completeMenu);
 			

@@ -79,8 +79,11 @@ namespace PixelRun.Tests
 			Assert.Equal(3, GameSettings.TutorialPhase);
 
 			EngineLoop.Reset();
-			GameSettings.TutorialPhase = 4;
-			Start(tutorial: true);
+			GameSettings.TutorialPhase = 3;
+			Start("Castle", tutorial: true);
+			Run("wait 1", "click Tutorial OnMove Hold", "wait 0.5");
+			Finish();
+			Run("click SystemPopup OnOkButtonClicked", "click CompleteMenu OnNextButtonClicked", "click SystemPopup OnCancelButtonClicked", "wait 0.5");
 			Assert.Contains("You know the controls", Run("show"));
 			string coins = Run("click SystemPopup OnOkButtonClicked", "show");
 			Assert.Contains("SystemPopup/_titleLabel: Coins received!", coins);
@@ -91,6 +94,8 @@ namespace PixelRun.Tests
 			Assert.Equal(coins0 + 50, ResourcesUtility.LoadDataFromBson<PlayerData>("PlayerData", "dat").Coins);
 			Assert.Equal(5, GameSettings.TutorialPhase);
 			Assert.True(IsOpen<ControlTypePopup>());
+			Assert.Equal(GameScenes.Castle, Game.WorldScene);
+			Assert.Equal(1, Game.LevelNumber);
 		}
 
 		[Fact]
@@ -372,8 +377,10 @@ namespace PixelRun.Tests
 		[Fact]
 		public void WorldCompletedUnlocksItsCharacter()
 		{
-			Start(level: 2);
+			Start(level: 1);
 			Run("wait 3");
+			Finish();
+			Run("click SystemPopup OnOkButtonClicked", "click CompleteMenu OnNextButtonClicked", "click SystemPopup OnCancelButtonClicked", "wait 3");
 			string printed = Finish();
 			Assert.Contains("WorldCompleted {Category=Game, Label=0, Deaths=0}", printed);
 			Assert.Contains("[Social] ReportScore ForestDeaths 0", printed);
