@@ -48,6 +48,8 @@ namespace PixelRun.Tests
 				GameSettings.TutorialPhase = 5;
 			}
 
+			// A new launch: the Facebook SDK is not initialized yet.
+			typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
 			GameHost.Start(world, level, link);
 		}
 

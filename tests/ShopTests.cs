@@ -109,17 +109,21 @@ namespace PixelRun.Tests
 			Run("wait 0.1", "click PauseMenu OnResumeButtonClicked", "wait 31");
 			Assert.Equal("+25", FreeText());
 
-			// A restart with a saved cooldown: the rest is counted down; past it, nothing is left.
+			// A relaunch with a saved cooldown: the rest counts down on the button; past it, nothing is left.
 			foreach (int passed in new[] { 10, 50 })
 			{
+				double now = Plugins.ConvertToTimestamp(DateTime.Now);
 				UnityEngine.EngineLoop.Reset();
 				GameSettings.RewardedVideoCooldown = 40;
-				GameSettings.LastTimestamp = (Plugins.ConvertToTimestamp(DateTime.Now) - passed).ToString();
-				Start();
-				Run("resume");
-				Assert.InRange(Plugins.RewardedVideoCooldown, passed == 10 ? 29 : 0, passed == 10 ? 30 : 0);
+				GameSettings.LastTimestamp = (now - passed).ToString();
+				OpenShop();
+				Assert.InRange(Plugins.RewardedVideoCooldown, passed == 10 ? 26 : 0, passed == 10 ? 27 : 0); // 30 s less the splash
+				Assert.Equal(0, GameSettings.RewardedVideoCooldown);
+				Assert.Equal(passed == 10 ? string.Format("0:{0:00}", Plugins.RewardedVideoCooldown) : "+25", FreeText());
+				Assert.Contains("_freeCoinsButton: " + (passed == 10 ? "disabled" : "enabled"), Run("show"));
 				Run("wait 31");
-				Assert.Equal(0, Plugins.RewardedVideoCooldown);
+				Assert.Equal("+25", FreeText());
+				Assert.Contains("_freeCoinsButton: enabled", Run("show"));
 			}
 		}
 

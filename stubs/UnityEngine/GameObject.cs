@@ -92,6 +92,7 @@ namespace UnityEngine
 				{
 					behaviour._awoken = true;
 					EngineLoop.Send(behaviour, "Awake", null);
+					EngineLoop.Send(behaviour, "OnApplicationPause", false);
 				}
 			}
 			return component;
@@ -163,7 +164,7 @@ namespace UnityEngine
 			return list;
 		}
 
-		// Awake on first activation; deactivation stops the coroutines below.
+		// Awake, then OnApplicationPause(false), on first activation; deactivation stops the coroutines below.
 		internal void ActiveChanged(bool wasActive)
 		{
 			bool active = activeInHierarchy;
@@ -181,6 +182,7 @@ namespace UnityEngine
 						{
 							behaviour._awoken = true;
 							EngineLoop.Send(behaviour, "Awake", null);
+							EngineLoop.Send(behaviour, "OnApplicationPause", false);
 						}
 					}
 				}
