@@ -301,10 +301,10 @@ namespace PixelRun.Host
 			}
 		}
 
-		/// <summary>The active components of a type, the open windows' first, then the scene's.</summary>
+		/// <summary>The active components of a type, the open windows' first, then the kept PluginsManager's (the menu's service buttons), then the scene's.</summary>
 		public static List<MonoBehaviour> Active(string typeName)
 		{
-			IEnumerable<GameObject> roots = new[] { _ui }.Concat(_sceneRoots);
+			IEnumerable<GameObject> roots = new[] { _ui, PluginsManager.Instance.gameObject }.Concat(_sceneRoots);
 			return roots.Where(r => r != null)
 				.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(false))
 				.Where(c => c.GetType().Name == typeName)
@@ -325,8 +325,15 @@ namespace PixelRun.Host
 		private static void Click(MonoBehaviour target, string method, string[] args)
 		{
 			MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public);
+			if (info == null)
+			{
+				throw new ArgumentException("no method " + method + " on " + target.GetType().Name);
+			}
+
+			// A callback parameter prints what the game calls it with, as the menu's code would receive it.
+			Action<bool> callback = result => Console.WriteLine("[Host] " + method + " " + result);
 			object[] values = info.GetParameters()
-				.Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType))
+				.Select((p, i) => p.ParameterType == typeof(Action<bool>) ? callback : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType))
 				.ToArray();
 			info.Invoke(target, values);
 		}
