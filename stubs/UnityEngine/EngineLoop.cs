@@ -143,6 +143,14 @@ namespace UnityEngine
 			return found;
 		}
 
+		// Awake, then OnApplicationPause(false), as the engine does while it initializes a component.
+		internal static void Awaken(MonoBehaviour behaviour)
+		{
+			behaviour._awoken = true;
+			Send(behaviour, "Awake", null);
+			Send(behaviour, "OnApplicationPause", false);
+		}
+
 		internal static bool Send(MonoBehaviour behaviour, string name, object value)
 		{
 			MethodInfo method = Find(behaviour.GetType(), name);

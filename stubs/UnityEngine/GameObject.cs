@@ -90,9 +90,7 @@ namespace UnityEngine
 				EngineLoop._behaviours.Add(behaviour);
 				if (activeInHierarchy)
 				{
-					behaviour._awoken = true;
-					EngineLoop.Send(behaviour, "Awake", null);
-					EngineLoop.Send(behaviour, "OnApplicationPause", false);
+					EngineLoop.Awaken(behaviour);
 				}
 			}
 			return component;
@@ -180,9 +178,7 @@ namespace UnityEngine
 						}
 						else if (!wasActive && active && go.activeInHierarchy && !behaviour._awoken && !_asset)
 						{
-							behaviour._awoken = true;
-							EngineLoop.Send(behaviour, "Awake", null);
-							EngineLoop.Send(behaviour, "OnApplicationPause", false);
+							EngineLoop.Awaken(behaviour);
 						}
 					}
 				}
