@@ -218,10 +218,17 @@ namespace PixelRun.Tests
 			Play();
 			GameSettings.IsRecording = false;
 			Complete();
-			Assert.Equal(VideoShareButton.ShareState.TurnedOff, Window<CompleteMenu>().GetComponentsInChildren<VideoShareButton>(true)[0].State);
+			VideoShareButton button = Window<CompleteMenu>().GetComponentsInChildren<VideoShareButton>(true)[0];
+			Assert.Equal(VideoShareButton.ShareState.TurnedOff, button.State);
 			Assert.DoesNotContain("ShowSharingModal", Run("click CompleteMenu OnVideoShareButtonClicked"));
 			Assert.Equal(SystemPopupType.Settings, Window<SystemPopup>().Type);
 			Assert.True(IsOpen<SystemPopup>());
+
+			// Turned off after Active: the reward animation ends, only the off icon stays.
+			button.State = VideoShareButton.ShareState.Active;
+			button.State = VideoShareButton.ShareState.TurnedOff;
+			Run("wait 0.6");
+			Assert.DoesNotContain(button.GetComponentsInChildren<Transform>(true), t => (t.gameObject.name == "_icon" || t.gameObject.name == "_reward") && t.gameObject.activeSelf);
 		}
 
 		[Fact]

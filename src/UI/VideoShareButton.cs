@@ -54,8 +54,8 @@ namespace PixelRun.UI
                         _offIcon.SetActive(false);
                         _icon.SetActive(true);
                         _reward.SetActive(false);
-                        // Started by name so the StopCoroutine call in Shared can stop it by the
-                        // same name.
+                        // Started by name so the StopCoroutine calls in Shared and TurnedOff can stop
+                        // it by the same name.
                         StartCoroutine("RewardAnimation");
                         break;
                     case ShareState.InActive:
@@ -71,6 +71,7 @@ namespace PixelRun.UI
                         _offIcon.SetActive(false);
                         break;
                     case ShareState.TurnedOff:
+                        StopCoroutine("RewardAnimation");
                         gameObject.SetActive(true);
                         _button.interactable = true;
                         _disabler.SetActive(true);
