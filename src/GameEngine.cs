@@ -73,14 +73,14 @@ namespace PixelRun
 		#region Main
 		private void Start()
 		{
-			_angerManagment = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<AngerManagment>();
+			_angerManagment = UIManager.Instance.GetWindow<AngerManagment>();
 
-			_hudMenu      = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<HUDMenu>();
-			_completeMenu = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<CompleteMenu>();
-			_pauseMenu    = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<PauseMenu>();
+			_hudMenu      = UIManager.Instance.GetWindow<HUDMenu>();
+			_completeMenu = UIManager.Instance.GetWindow<CompleteMenu>();
+			_pauseMenu    = UIManager.Instance.GetWindow<PauseMenu>();
 
-			_controlTypePopup = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<ControlTypePopup>();
-			_systemPopup      = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<SystemPopup>();
+			_controlTypePopup = UIManager.Instance.GetWindow<ControlTypePopup>();
+			_systemPopup      = UIManager.Instance.GetWindow<SystemPopup>();
 				
 			_angerManagment.OnSkipLevel += OnAngerManagmentSkipLevel;
 			_angerManagment.OnCancel    += OnAngerManagmentCancel;
@@ -93,7 +93,7 @@ namespace PixelRun
 			
 			_gems = new List<Gem>();
 			
-			LoadLevel(SingletonMonoBehaviour<GameManager>.Instance.WorldScene, SingletonMonoBehaviour<GameManager>.Instance.LevelNumber);
+			LoadLevel(GameManager.Instance.WorldScene, GameManager.Instance.LevelNumber);
 		}
 
 		private void OnDestroy()
@@ -169,7 +169,7 @@ namespace PixelRun
 						_player.Controller.Type           = character.Control;
 						_player.Flipped                 = brush.Flipped;
 						
-						AnimatorOverrideController controller = ResourcesUtility.LoadCharacterAnimator(SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SelectedCharacter);
+						AnimatorOverrideController controller = ResourcesUtility.LoadCharacterAnimator(GameManager.Instance.PlayerData.SelectedCharacter);
 						_player.Animator.runtimeAnimatorController = controller;
 						_player.Prepare();
 						
@@ -253,10 +253,10 @@ namespace PixelRun
 
 		private void ShowDialog()
 		{
-			if (!SingletonMonoBehaviour<GameManager>.Instance.ShouldShowTutorial)
+			if (!GameManager.Instance.ShouldShowTutorial)
 			{
 				_controlTypePopup.OnClose += OnControlTypeClosed;
-				SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_controlTypePopup);
+				UIManager.Instance.OpenWindow(_controlTypePopup);
 			}
 			else
 			{
@@ -272,11 +272,11 @@ namespace PixelRun
 						_systemPopup.CancelActive = true;
 						_systemPopup.CancelText = ScriptLocalization.Skip;
 						_systemPopup.CoinsActive = true;
-						_systemPopup.CoinsAmount = SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.TutorialReward;
+						_systemPopup.CoinsAmount = PluginsManager.Instance.RemoteData.TutorialReward;
 						_systemPopup.OnOkClicked = OnTutorialStartOk;
 						_systemPopup.OnCancelClicked = OnTutorialStartSkip;
 					
-						SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_systemPopup);
+						UIManager.Instance.OpenWindow(_systemPopup);
 						
 						break;
 					}
@@ -292,7 +292,7 @@ namespace PixelRun
 						_systemPopup.CoinsActive = false;
 						_systemPopup.OnOkClicked = OnTutorialEndOk;
 					
-						SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_systemPopup);
+						UIManager.Instance.OpenWindow(_systemPopup);
 						break;
 					}
 
@@ -318,7 +318,7 @@ namespace PixelRun
 					gem.Restart();
 				}
 
-				SingletonMonoBehaviour<PluginsManager>.Instance.StartRecording(() =>
+				PluginsManager.Instance.StartRecording(() =>
 				{
 					_player.AnimateAppearState();
 				});
@@ -360,30 +360,30 @@ namespace PixelRun
 
 		private IEnumerator PauseGame()
 		{
-			SingletonMonoBehaviour<PluginsManager>.Instance.PauseRecording();
+			PluginsManager.Instance.PauseRecording();
 			
 			_wasPlayerRunning   = _player.IsRunning;
 			_player.IsRunning   = false;
 			
-			SingletonMonoBehaviour<AudioManager>.Instance.PauseCharacterSound();
+			AudioManager.Instance.PauseCharacterSound();
 			
 			yield return new WaitForEndOfFrame();
 
 			Time.timeScale = 0f;
 
 			_pauseMenu.DeathCount = DeathCount;
-			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_pauseMenu);
+			UIManager.Instance.OpenWindow(_pauseMenu);
 		}
 
 		private IEnumerator UnPauseGame()
 		{
-			SingletonMonoBehaviour<PluginsManager>.Instance.ResumeRecording();
+			PluginsManager.Instance.ResumeRecording();
 			
-			SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+			UIManager.Instance.CloseActiveWindow();
 			Time.timeScale = 1f;
 			    
 			yield return new WaitForEndOfFrame();
-			SingletonMonoBehaviour<AudioManager>.Instance.ResumeCharacterSound();
+			AudioManager.Instance.ResumeCharacterSound();
 			
 			_player.IsRunning = _wasPlayerRunning;
 		}
@@ -416,46 +416,46 @@ namespace PixelRun
 			_player.AnimateTeleportState();
 			_portal.Interact();
 
-			SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SkippedLevelsCount++;
-			SingletonMonoBehaviour<GameManager>.Instance.SyncPlayerData();
+			GameManager.Instance.PlayerData.SkippedLevelsCount++;
+			GameManager.Instance.SyncPlayerData();
 
-			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("Hacker"))
+			if (!GameManager.Instance.IsAchievementUnlocked("Hacker"))
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("Hacker", SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SkippedLevelsCount);
+				GameManager.Instance.IncrementAchievement("Hacker", GameManager.Instance.PlayerData.SkippedLevelsCount);
 			}
 
-			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("DontSkip"))
+			if (!GameManager.Instance.IsAchievementUnlocked("DontSkip"))
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("DontSkip", SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SkippedLevelsCount);
+				GameManager.Instance.IncrementAchievement("DontSkip", GameManager.Instance.PlayerData.SkippedLevelsCount);
 			}
 		}
 
 		private IEnumerator ShowAngerManagment()
 		{
-			SingletonMonoBehaviour<PluginsManager>.Instance.PauseRecording();
+			PluginsManager.Instance.PauseRecording();
 			
 			_wasPlayerRunning = _player.IsRunning;
 			_player.IsRunning = false;
 			
-			SingletonMonoBehaviour<AudioManager>.Instance.PauseCharacterSound();
+			AudioManager.Instance.PauseCharacterSound();
 			
 			yield return new WaitForEndOfFrame();
 
 			Time.timeScale = 0f;
 
-			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_angerManagment);
+			UIManager.Instance.OpenWindow(_angerManagment);
 		}
 
 		private IEnumerator HideAngerManagment()
 		{
-			SingletonMonoBehaviour<PluginsManager>.Instance.ResumeRecording();
+			PluginsManager.Instance.ResumeRecording();
 			
-			SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+			UIManager.Instance.CloseActiveWindow();
 			Time.timeScale = 1f;
 			    
 			yield return new WaitForEndOfFrame();
 			
-			SingletonMonoBehaviour<AudioManager>.Instance.ResumeCharacterSound();
+			AudioManager.Instance.ResumeCharacterSound();
 			_player.IsRunning = _wasPlayerRunning;
 
 			RestartLevel();
@@ -465,17 +465,17 @@ namespace PixelRun
 		#region Handlers
 		private void OnPlayerAppeared()
 		{
-			if (!SingletonMonoBehaviour<GameManager>.Instance.ShouldShowTutorial)
+			if (!GameManager.Instance.ShouldShowTutorial)
 			{
 				_player.IsRunning = true;
 			}
 			else
 			{
-				Tutorial tutorial = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<Tutorial>();
+				Tutorial tutorial = UIManager.Instance.GetWindow<Tutorial>();
 				tutorial.ControlType = _player.Controller.Type;
 				tutorial.OnCompleted += OnTutorialCompleted;
 				
-				SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(SingletonMonoBehaviour<UIManager>.Instance.GetWindow<Tutorial>());
+				UIManager.Instance.OpenWindow(UIManager.Instance.GetWindow<Tutorial>());
 			}
 		}
 
@@ -494,21 +494,21 @@ namespace PixelRun
 			DeathCount++;
 			GemsCollected = 0;
 
-			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("BetterDead") &&
-			    DeathCount >= SingletonMonoBehaviour<GameManager>.Instance.GetAchievementById("BetterDead").TargetCount)
+			if (!GameManager.Instance.IsAchievementUnlocked("BetterDead") &&
+			    DeathCount >= GameManager.Instance.GetAchievementById("BetterDead").TargetCount)
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("BetterDead", DeathCount);
+				GameManager.Instance.IncrementAchievement("BetterDead", DeathCount);
 			}
-			else if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("Ouch") &&
-			         DeathCount >= SingletonMonoBehaviour<GameManager>.Instance.GetAchievementById("Ouch").TargetCount)
+			else if (!GameManager.Instance.IsAchievementUnlocked("Ouch") &&
+			         DeathCount >= GameManager.Instance.GetAchievementById("Ouch").TargetCount)
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("Ouch", DeathCount);
+				GameManager.Instance.IncrementAchievement("Ouch", DeathCount);
 			}
 		}
 
 		private void OnPlayerDied()
 		{
-			SingletonMonoBehaviour<PluginsManager>.Instance.StopRecording(() =>
+			PluginsManager.Instance.StopRecording(() =>
 			{
 				Boolean shouldShowAngerManagment = ShouldShowAngerManagment();
 				Boolean shouldShowInterstitial   = ShouldShowInterstitial(shouldShowAngerManagment);
@@ -523,7 +523,7 @@ namespace PixelRun
 
 		private Boolean ShouldShowAngerManagment()
 		{
-			if (_passedDeathsToAngerManagment >= SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.DeathsToAngerManagment)
+			if (_passedDeathsToAngerManagment >= PluginsManager.Instance.RemoteData.DeathsToAngerManagment)
 			{
 				_passedDeathsToAngerManagment = 0;
 				StartCoroutine(ShowAngerManagment());
@@ -536,20 +536,20 @@ namespace PixelRun
 
 		private Boolean ShouldShowInterstitial(Boolean shouldShowAngerManagment)
 		{
-			if (_passedDeathsToInterstitial >= SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.DeathsToInterstitial)
+			if (_passedDeathsToInterstitial >= PluginsManager.Instance.RemoteData.DeathsToInterstitial)
 			{
 				_passedDeathsToInterstitial = 0;
 				if (!shouldShowAngerManagment)
 				{
-					SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide += OnInterstitialAdHide;
-					SingletonMonoBehaviour<PluginsManager>.Instance.ShowInterstitialAd();
+					PluginsManager.Instance.OnInterstitialAdHide += OnInterstitialAdHide;
+					PluginsManager.Instance.ShowInterstitialAd();
 				}
 				
 				return true;
 			} 
-			if (_passedDeathsToInterstitial == SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.DeathsToInterstitial / 2)
+			if (_passedDeathsToInterstitial == PluginsManager.Instance.RemoteData.DeathsToInterstitial / 2)
 			{
-				SingletonMonoBehaviour<PluginsManager>.Instance.FetchInterstitialAd();
+				PluginsManager.Instance.FetchInterstitialAd();
 			}
 
 			return false;
@@ -559,33 +559,33 @@ namespace PixelRun
 		{
 			_hudMenu.PauseButtonEnabled = false;
 
-			if (SingletonMonoBehaviour<PluginsManager>.Instance.ShouldShowCompleteInterstitial)
+			if (PluginsManager.Instance.ShouldShowCompleteInterstitial)
 			{
-				SingletonMonoBehaviour<PluginsManager>.Instance.FetchInterstitialAd();
+				PluginsManager.Instance.FetchInterstitialAd();
 			}
 		}
 
 		private void OnTeleportFinished()
 		{
-			SingletonMonoBehaviour<PluginsManager>.Instance.StopRecording(() =>
+			PluginsManager.Instance.StopRecording(() =>
 			{
 				if (GameSettings.TutorialPhase < 5 && 
-				    SingletonMonoBehaviour<UIManager>.Instance.IsWindowOpen(SingletonMonoBehaviour<UIManager>.Instance.GetWindow<Tutorial>()))
+				    UIManager.Instance.IsWindowOpen(UIManager.Instance.GetWindow<Tutorial>()))
 				{
-					SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+					UIManager.Instance.CloseActiveWindow();
 					CompleteLevel();
 				}
-				else if (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber >= SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.FirstInterstitialLevel)
+				else if (GameManager.Instance.LevelNumber >= PluginsManager.Instance.RemoteData.FirstInterstitialLevel)
 				{
-					if (SingletonMonoBehaviour<PluginsManager>.Instance.ShouldShowCompleteInterstitial)
+					if (PluginsManager.Instance.ShouldShowCompleteInterstitial)
 					{
-						SingletonMonoBehaviour<PluginsManager>.Instance.PassedLevelsToInterstitial = 0;
-						SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide       = () => { SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide = null; CompleteLevel(); };
-						SingletonMonoBehaviour<PluginsManager>.Instance.ShowInterstitialAd();
+						PluginsManager.Instance.PassedLevelsToInterstitial = 0;
+						PluginsManager.Instance.OnInterstitialAdHide       = () => { PluginsManager.Instance.OnInterstitialAdHide = null; CompleteLevel(); };
+						PluginsManager.Instance.ShowInterstitialAd();
 					}
 					else
 					{
-						SingletonMonoBehaviour<PluginsManager>.Instance.PassedLevelsToInterstitial++;
+						PluginsManager.Instance.PassedLevelsToInterstitial++;
 						CompleteLevel();
 					}
 				}
@@ -598,7 +598,7 @@ namespace PixelRun
 
 		private void CompleteLevel()
 		{
-			switch (SingletonMonoBehaviour<GameManager>.Instance.PlayerData.SelectedCharacter)
+			switch (GameManager.Instance.PlayerData.SelectedCharacter)
 			{
 				case Character.Slime:
 					_rewardAmount++;
@@ -623,11 +623,11 @@ namespace PixelRun
 			
 			Int32 coinsAmount = (_deathCount > _rewardAmount ? 0 : _rewardAmount - _deathCount) * (_gemsCollected + 1);
 			
-			SingletonMonoBehaviour<GameManager>.Instance.PlayerCoins += coinsAmount;
+			GameManager.Instance.PlayerCoins += coinsAmount;
 			
-			String        worldName      = SingletonMonoBehaviour<GameManager>.Instance.WorldScene.ToString();
-			WorldSaveData data           = SingletonMonoBehaviour<GameManager>.Instance.SaveData[SingletonMonoBehaviour<GameManager>.Instance.WorldScene];
-			LevelSaveData levelSaveData  = data.Levels[SingletonMonoBehaviour<GameManager>.Instance.LevelNumber];
+			String        worldName      = GameManager.Instance.WorldScene.ToString();
+			WorldSaveData data           = GameManager.Instance.SaveData[GameManager.Instance.WorldScene];
+			LevelSaveData levelSaveData  = data.Levels[GameManager.Instance.LevelNumber];
 			
 			Int32 passedDeaths           = levelSaveData.Deaths;
 			Int32 passedGems             = levelSaveData.CollectedGems;
@@ -640,14 +640,14 @@ namespace PixelRun
 			data.Deaths                   += deathDifference;
 			data.CollectedGems            += gemsCollectedDifference;
 
-			if (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber + 1 > data.LastUnlockedLevel)
+			if (GameManager.Instance.LevelNumber + 1 > data.LastUnlockedLevel)
 			{
-				data.LastUnlockedLevel = SingletonMonoBehaviour<GameManager>.Instance.LevelNumber + 1;
+				data.LastUnlockedLevel = GameManager.Instance.LevelNumber + 1;
 			}
 			
-			_completeMenu.LevelToLoad    = SingletonMonoBehaviour<GameManager>.Instance.LevelNumber + 1;
-			_completeMenu.WorldToLoad    = (Int32)SingletonMonoBehaviour<GameManager>.Instance.WorldScene;
-			_completeMenu.SceneToLoad    = SingletonMonoBehaviour<GameManager>.Instance.WorldScene;
+			_completeMenu.LevelToLoad    = GameManager.Instance.LevelNumber + 1;
+			_completeMenu.WorldToLoad    = (Int32)GameManager.Instance.WorldScene;
+			_completeMenu.SceneToLoad    = GameManager.Instance.WorldScene;
 			_completeMenu.Title          = _title;
 			_completeMenu.RewardAmount   = _rewardAmount;
 			_completeMenu.DeathCount     = _deathCount;
@@ -658,63 +658,63 @@ namespace PixelRun
 			_completeMenu.LevelSkipped   = _levelSkipped;
 			_completeMenu.NewWorldUnlocked = false;
 
-			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_completeMenu);
+			UIManager.Instance.OpenWindow(_completeMenu);
 			
 			_hudMenu.PauseButtonEnabled = true;
 
 			if (_completeMenu.LevelToLoad >= data.Levels.Count)
 			{
-				if (!SingletonMonoBehaviour<GameManager>.Instance.IsWorldCompleted(SingletonMonoBehaviour<GameManager>.Instance.WorldScene))
+				if (!GameManager.Instance.IsWorldCompleted(GameManager.Instance.WorldScene))
 				{
-					SingletonMonoBehaviour<GameManager>.Instance.CompleteWorld(SingletonMonoBehaviour<GameManager>.Instance.WorldScene);
+					GameManager.Instance.CompleteWorld(GameManager.Instance.WorldScene);
 				
-					SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+					PluginsManager.Instance.LogEvent(new AnalyticsEvent
 					{
 						Category = "Game",
 						Action   = "WorldCompleted",
-						Label    = String.Format("{0}", SingletonMonoBehaviour<GameManager>.Instance.WorldIndex),
+						Label    = String.Format("{0}", GameManager.Instance.WorldIndex),
 						Deaths   = data.Deaths.ToString()
 					});
 				}
 
-				if (SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex > 0 && 
-				    !SingletonMonoBehaviour<GameManager>.Instance.IsCharacterUnlocked(SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex))
+				if (GameManager.Instance.CharacterIndex > 0 && 
+				    !GameManager.Instance.IsCharacterUnlocked(GameManager.Instance.CharacterIndex))
 				{
-					SingletonMonoBehaviour<GameManager>.Instance.UnlockCharacter(SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex);
-					SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx("NewCharacterUnlocked");
+					GameManager.Instance.UnlockCharacter(GameManager.Instance.CharacterIndex);
+					AudioManager.Instance.PlaySfx("NewCharacterUnlocked");
 					
-					SystemPopup popup = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<SystemPopup>();
+					SystemPopup popup = UIManager.Instance.GetWindow<SystemPopup>();
 					popup.TitleText = ScriptLocalization.Info;
 					popup.BodyActive = true;
 					popup.BodyText = ScriptLocalization.NewCharacter;
-					popup.Type = (String.Format("{0}Unlocked", ((Character)SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex).ToString())).ToEnum<SystemPopupType>();
+					popup.Type = (String.Format("{0}Unlocked", ((Character)GameManager.Instance.CharacterIndex).ToString())).ToEnum<SystemPopupType>();
 					popup.OkTitle = ScriptLocalization.Ok;
 					popup.CancelActive = false;
 					popup.CoinsActive = false;
 					popup.OnOkClicked = () =>
 					{
-						SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+						PluginsManager.Instance.LogEvent(new AnalyticsEvent
 						{
 							Category = "Characters",
 							Action   = "CharacterUnlock",
-							Label    = SingletonMonoBehaviour<GameManager>.Instance.CharacterIndex.ToString(),
+							Label    = GameManager.Instance.CharacterIndex.ToString(),
 							Value    = 0
 						});
 					}; 
 					
-					SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(popup);
+					UIManager.Instance.OpenWindow(popup);
 				}
 
 				_completeMenu.LevelToLoad = 0;
 				_completeMenu.WorldToLoad++;
 				_completeMenu.SceneToLoad = (GameScenes)_completeMenu.WorldToLoad;
 				
-				if (_completeMenu.WorldToLoad > SingletonMonoBehaviour<GameManager>.Instance.TotalGameScenesCount - 1)
+				if (_completeMenu.WorldToLoad > GameManager.Instance.TotalGameScenesCount - 1)
 				{
-					SingletonMonoBehaviour<GameManager>.Instance.DefaultMenu = MenuType.MainMenu;
+					GameManager.Instance.DefaultMenu = MenuType.MainMenu;
 					_completeMenu.SceneToLoad = GameScenes.Menu;
 
-					SystemPopup popup = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<SystemPopup>();
+					SystemPopup popup = UIManager.Instance.GetWindow<SystemPopup>();
 					popup.TitleText = ScriptLocalization.Info;
 					popup.BodyActive = true;
 					popup.BodyText = ScriptLocalization.GameCompleted;
@@ -722,26 +722,26 @@ namespace PixelRun
 					popup.OkTitle = ScriptLocalization.Ok;
 					popup.CancelActive = false;
 					popup.CoinsActive = false;
-					popup.OnOkClicked = () => SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+					popup.OnOkClicked = () => PluginsManager.Instance.LogEvent(new AnalyticsEvent
 					{
 						Category = "Game",
 						Action   = "GameCompleted"
 					}); 
 					
-					SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(popup);
+					UIManager.Instance.OpenWindow(popup);
 				}
 			}
 			else if (_completeMenu.LevelToLoad >= data.Levels.Count / 2 && 
-			         _completeMenu.WorldToLoad + 1 <= SingletonMonoBehaviour<GameManager>.Instance.TotalGameScenesCount - 1 &&
-			         !SingletonMonoBehaviour<GameManager>.Instance.IsWorldUnlocked((GameScenes)(_completeMenu.WorldToLoad + 1)))
+			         _completeMenu.WorldToLoad + 1 <= GameManager.Instance.TotalGameScenesCount - 1 &&
+			         !GameManager.Instance.IsWorldUnlocked((GameScenes)(_completeMenu.WorldToLoad + 1)))
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.UnlockWorld((GameScenes)(_completeMenu.WorldToLoad + 1));
-				SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx("NewCharacterUnlocked");
+				GameManager.Instance.UnlockWorld((GameScenes)(_completeMenu.WorldToLoad + 1));
+				AudioManager.Instance.PlaySfx("NewCharacterUnlocked");
 				
-				SystemPopup popup = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<SystemPopup>();
+				SystemPopup popup = UIManager.Instance.GetWindow<SystemPopup>();
 				popup.TitleText = ScriptLocalization.Info;
 				popup.BodyActive = true;
-				popup.BodyText = String.Format(ScriptLocalization.WorldUnlocked, SingletonMonoBehaviour<GameManager>.Instance.LocalizedWorldName((GameScenes)(_completeMenu.WorldToLoad + 1)));
+				popup.BodyText = String.Format(ScriptLocalization.WorldUnlocked, GameManager.Instance.LocalizedWorldName((GameScenes)(_completeMenu.WorldToLoad + 1)));
 				popup.Type = (String.Format("{0}Unlocked", ((GameScenes)(_completeMenu.WorldToLoad + 1)).ToString())).ToEnum<SystemPopupType>();
 				popup.OkTitle = ScriptLocalization.Ok;
 				popup.CancelActive = false;
@@ -749,7 +749,7 @@ namespace PixelRun
 				popup.OnOkClicked = () =>
 				{
 					_completeMenu.NewWorldUnlocked = true;
-					SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+					PluginsManager.Instance.LogEvent(new AnalyticsEvent
 					{
 						Category = "Game",
 						Action   = "WorldUnlockPass",
@@ -757,19 +757,19 @@ namespace PixelRun
 					});
 				}; 
 					
-				SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(popup);
+				UIManager.Instance.OpenWindow(popup);
 				
 				LevelSaveData nextLevelData = data.Levels[_completeMenu.LevelToLoad];
 				nextLevelData.Locked = false;
 				
-				_completeMenu.SceneToLoad = SingletonMonoBehaviour<GameManager>.Instance.WorldScene;
+				_completeMenu.SceneToLoad = GameManager.Instance.WorldScene;
 			}
 			else
 			{
 				LevelSaveData nextLevelData = data.Levels[_completeMenu.LevelToLoad];
 				nextLevelData.Locked = false;
 				
-				_completeMenu.SceneToLoad = SingletonMonoBehaviour<GameManager>.Instance.WorldScene;
+				_completeMenu.SceneToLoad = GameManager.Instance.WorldScene;
 			}
 
 			ResourcesUtility.SaveDataToBson(data, worldName, "dat");
@@ -778,44 +778,44 @@ namespace PixelRun
 			{
 				Category = "Game",
 				Action   = "LevelCompleted",
-				Label    = String.Format("{0}-{1}", SingletonMonoBehaviour<GameManager>.Instance.WorldIndex, SingletonMonoBehaviour<GameManager>.Instance.LevelNumber),
+				Label    = String.Format("{0}-{1}", GameManager.Instance.WorldIndex, GameManager.Instance.LevelNumber),
 				Value    = coinsAmount,
                 Deaths = _deathCount.ToString(),
                 TotalGems = _totalGems.ToString(),
                 CollectedGems = _gemsCollected.ToString()
 			};
 			
-			SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(logEvent);
-			SingletonMonoBehaviour<PluginsManager>.Instance.ReportRemarketing(logEvent);
+			PluginsManager.Instance.LogEvent(logEvent);
+			PluginsManager.Instance.ReportRemarketing(logEvent);
 
-			if (SingletonMonoBehaviour<GameManager>.Instance.IsWorldCompleted(SingletonMonoBehaviour<GameManager>.Instance.WorldScene))
+			if (GameManager.Instance.IsWorldCompleted(GameManager.Instance.WorldScene))
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.ReportScore(SingletonMonoBehaviour<GameManager>.Instance.WorldLeaderboardId, data.Deaths);
+				GameManager.Instance.ReportScore(GameManager.Instance.WorldLeaderboardId, data.Deaths);
 			}
 			
-			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked(SingletonMonoBehaviour<GameManager>.Instance.WorldAchievementId))
+			if (!GameManager.Instance.IsAchievementUnlocked(GameManager.Instance.WorldAchievementId))
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement(SingletonMonoBehaviour<GameManager>.Instance.WorldAchievementId, SingletonMonoBehaviour<GameManager>.Instance.LevelNumber + 1);
+				GameManager.Instance.IncrementAchievement(GameManager.Instance.WorldAchievementId, GameManager.Instance.LevelNumber + 1);
 			}
 
-			if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked(SingletonMonoBehaviour<GameManager>.Instance.WorldCoinsAchievementId))
+			if (!GameManager.Instance.IsAchievementUnlocked(GameManager.Instance.WorldCoinsAchievementId))
 			{
-				SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement(SingletonMonoBehaviour<GameManager>.Instance.WorldCoinsAchievementId, data.CollectedGems);
+				GameManager.Instance.IncrementAchievement(GameManager.Instance.WorldCoinsAchievementId, data.CollectedGems);
 			}
 			
 			if (DeathCount == 0 && GemsCollected == _totalGems)
 			{
-				switch (SingletonMonoBehaviour<GameManager>.Instance.WorldScene)
+				switch (GameManager.Instance.WorldScene)
 				{
 					case GameScenes.Forest:
 					{
-						switch (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber)
+						switch (GameManager.Instance.LevelNumber)
 						{
 							case 19:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("ItalianPlumber"))
+								if (!GameManager.Instance.IsAchievementUnlocked("ItalianPlumber"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("ItalianPlumber", 1);
+									GameManager.Instance.IncrementAchievement("ItalianPlumber", 1);
 								}
 						
 								break;
@@ -823,9 +823,9 @@ namespace PixelRun
 
 							case 36:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("NoKnock"))
+								if (!GameManager.Instance.IsAchievementUnlocked("NoKnock"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("NoKnock", 1);
+									GameManager.Instance.IncrementAchievement("NoKnock", 1);
 								}
 						
 								break;
@@ -833,9 +833,9 @@ namespace PixelRun
 
 							case 59:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("LuxTown"))
+								if (!GameManager.Instance.IsAchievementUnlocked("LuxTown"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("LuxTown", 1);
+									GameManager.Instance.IncrementAchievement("LuxTown", 1);
 								}
 						
 								break;
@@ -847,13 +847,13 @@ namespace PixelRun
 
 					case GameScenes.Castle:
 					{
-						switch (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber)
+						switch (GameManager.Instance.LevelNumber)
 						{
 							case 23:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("NoCavities"))
+								if (!GameManager.Instance.IsAchievementUnlocked("NoCavities"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("NoCavities", 1);
+									GameManager.Instance.IncrementAchievement("NoCavities", 1);
 								}
 						
 								break;
@@ -861,9 +861,9 @@ namespace PixelRun
 							
 							case 31:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("GreedGood"))
+								if (!GameManager.Instance.IsAchievementUnlocked("GreedGood"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("GreedGood", 1);
+									GameManager.Instance.IncrementAchievement("GreedGood", 1);
 								}
 						
 								break;
@@ -871,9 +871,9 @@ namespace PixelRun
 							
 							case 59:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("GetDog"))
+								if (!GameManager.Instance.IsAchievementUnlocked("GetDog"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("GetDog", 1);
+									GameManager.Instance.IncrementAchievement("GetDog", 1);
 								}
 						
 								break;
@@ -885,13 +885,13 @@ namespace PixelRun
 
 					case GameScenes.Cave:
 					{
-						switch (SingletonMonoBehaviour<GameManager>.Instance.LevelNumber)
+						switch (GameManager.Instance.LevelNumber)
 						{
 							case 16:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("FinalEcho"))
+								if (!GameManager.Instance.IsAchievementUnlocked("FinalEcho"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("FinalEcho", 1);
+									GameManager.Instance.IncrementAchievement("FinalEcho", 1);
 								}
 						
 								break;
@@ -899,9 +899,9 @@ namespace PixelRun
 							
 							case 40:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("ComplexMind"))
+								if (!GameManager.Instance.IsAchievementUnlocked("ComplexMind"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("ComplexMind", 1);
+									GameManager.Instance.IncrementAchievement("ComplexMind", 1);
 								}
 						
 								break;
@@ -909,9 +909,9 @@ namespace PixelRun
 							
 							case 59:
 							{
-								if (!SingletonMonoBehaviour<GameManager>.Instance.IsAchievementUnlocked("NoOne"))
+								if (!GameManager.Instance.IsAchievementUnlocked("NoOne"))
 								{
-									SingletonMonoBehaviour<GameManager>.Instance.IncrementAchievement("NoOne", 1);
+									GameManager.Instance.IncrementAchievement("NoOne", 1);
 								}
 						
 								break;
@@ -923,7 +923,7 @@ namespace PixelRun
 				}
 			}
 			
-			SingletonMonoBehaviour<PluginsManager>.Instance.UniRateLogEvent();
+			PluginsManager.Instance.UniRateLogEvent();
 		}
 
 		private void OnPlayerCollectedGem()
@@ -957,7 +957,7 @@ namespace PixelRun
 
 			_levelSkipped     = false;
 
-			SingletonMonoBehaviour<UIManager>.Instance.CloseActiveWindow();
+			UIManager.Instance.CloseActiveWindow();
 			RestartLevel();
 		}
 
@@ -978,7 +978,7 @@ namespace PixelRun
 		
 		private void OnInterstitialAdHide()
 		{
-			SingletonMonoBehaviour<PluginsManager>.Instance.OnInterstitialAdHide -= OnInterstitialAdHide;
+			PluginsManager.Instance.OnInterstitialAdHide -= OnInterstitialAdHide;
 		
 			RestartLevel();
 		}
@@ -987,7 +987,7 @@ namespace PixelRun
 		{
 			_controlTypePopup.OnClose -= OnControlTypeClosed;
 
-			SingletonMonoBehaviour<PluginsManager>.Instance.StartRecording(() =>
+			PluginsManager.Instance.StartRecording(() =>
 			{
 				_player.AnimateAppearState();
 			});
@@ -1000,7 +1000,7 @@ namespace PixelRun
 			
 			_player.AnimateAppearState();
 			
-			SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+			PluginsManager.Instance.LogEvent(new AnalyticsEvent
 			{
 				Category = "Game",
 				Action   = "TutorialStarted"
@@ -1016,7 +1016,7 @@ namespace PixelRun
 			
 			ShowDialog();
 			
-			SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+			PluginsManager.Instance.LogEvent(new AnalyticsEvent
 			{
 				Category = "Game",
 				Action   = "TutorialSkipped"
@@ -1025,12 +1025,12 @@ namespace PixelRun
 		
 		private void OnTutorialCompleted()
 		{
-			Tutorial tutorial = SingletonMonoBehaviour<UIManager>.Instance.GetWindow<Tutorial>();
+			Tutorial tutorial = UIManager.Instance.GetWindow<Tutorial>();
 			tutorial.OnCompleted -= OnTutorialCompleted;
 
 			GameSettings.TutorialPhase++;
 			
-			SingletonMonoBehaviour<PluginsManager>.Instance.StartRecording(() =>
+			PluginsManager.Instance.StartRecording(() =>
 			{
 				_player.IsRunning = true;
 			});
@@ -1048,19 +1048,19 @@ namespace PixelRun
 			_systemPopup.OkTitle = ScriptLocalization.Ok;
 			_systemPopup.CancelActive = false;
 			_systemPopup.CoinsActive = true;
-			_systemPopup.CoinsAmount = SingletonMonoBehaviour<PluginsManager>.Instance.RemoteData.TutorialReward;
+			_systemPopup.CoinsAmount = PluginsManager.Instance.RemoteData.TutorialReward;
 			_systemPopup.OnOkClicked = () =>
 			{
 				ShowDialog();
 			
-				SingletonMonoBehaviour<PluginsManager>.Instance.LogEvent(new AnalyticsEvent
+				PluginsManager.Instance.LogEvent(new AnalyticsEvent
 				{
 					Category = "Game",
 					Action   = "TutorialCompleted"
 				});				
 			};
 			
-			SingletonMonoBehaviour<UIManager>.Instance.OpenWindow(_systemPopup);
+			UIManager.Instance.OpenWindow(_systemPopup);
 		}
 		#endregion
 	}

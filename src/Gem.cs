@@ -14,7 +14,7 @@ namespace PixelRun
 			Active = false;
 			if (!IsFake)
 			{
-				SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx("GemCollected");
+				AudioManager.Instance.PlaySfx("GemCollected");
 				if (OnPickedUp != null)
 				{
 					OnPickedUp();

@@ -143,7 +143,7 @@ namespace PixelRun
 		{
 			Disable();
 			_animator.SetTrigger("Die");
-			SingletonMonoBehaviour<AudioManager>.Instance.PlaySfx("PlayerDied");
+			AudioManager.Instance.PlaySfx("PlayerDied");
 
 			if (OnPlayerStartDying != null)
 			{

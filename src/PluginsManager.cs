@@ -305,7 +305,7 @@ namespace PixelRun
 
         void OnApplicationPause(bool pause)
         {
-            SingletonMonoBehaviour<AudioManager>.Instance.PauseMusic(pause);
+            AudioManager.Instance.PauseMusic(pause);
             
             if (pause)
             {
@@ -576,11 +576,11 @@ namespace PixelRun
                 {
                     case "show":
                         _didShowedInterstitial = true;
-                        SingletonMonoBehaviour<AudioManager>.Instance.PauseMusic(true);
+                        AudioManager.Instance.PauseMusic(true);
                         break;
 
                     case "hide":
-                        SingletonMonoBehaviour<AudioManager>.Instance.PauseMusic(false);
+                        AudioManager.Instance.PauseMusic(false);
                         if (OnInterstitialAdHide != null)
                         {
                             OnInterstitialAdHide();
@@ -615,11 +615,11 @@ namespace PixelRun
                 switch (adState)
                 {
                     case "show":
-                        SingletonMonoBehaviour<AudioManager>.Instance.PauseMusic(true);
+                        AudioManager.Instance.PauseMusic(true);
                         break;
                     
                     case "hide":
-                        SingletonMonoBehaviour<AudioManager>.Instance.PauseMusic(false);
+                        AudioManager.Instance.PauseMusic(false);
                         Heyzap.HZIncentivizedAd.Fetch();
                         break;
                     
@@ -1367,7 +1367,7 @@ namespace PixelRun
 
             string platform = MobilePlatformUtility.MobilePlatform.ToString();
 
-            string version = SingletonMonoBehaviour<GameManager>.Instance.Version;
+            string version = GameManager.Instance.Version;
 
             string deviceInfo = string.Format("{0}, {1}, {2}, {3}", DeviceInfo.Name, DeviceInfo.Model, DeviceInfo.Type, DeviceInfo.ScreenResolution);
             
