@@ -115,8 +115,7 @@ namespace PixelRun
 			
 			for (Int32 i = 0; i < _gems.Count; i++)
 			{
-				Gem gem = _gems[i];
-				gem.OnPickedUp -= OnPlayerCollectedGem;
+				_gems[i].OnPickedUp -= OnPlayerCollectedGem;
 			}
 		}
 		#endregion
@@ -169,8 +168,7 @@ namespace PixelRun
 						_player.Controller.Type           = character.Control;
 						_player.Flipped                 = brush.Flipped;
 						
-						AnimatorOverrideController controller = ResourcesUtility.LoadCharacterAnimator(GameManager.Instance.PlayerData.SelectedCharacter);
-						_player.Animator.runtimeAnimatorController = controller;
+						_player.Animator.runtimeAnimatorController = ResourcesUtility.LoadCharacterAnimator(GameManager.Instance.PlayerData.SelectedCharacter);
 						_player.Prepare();
 						
 						break;
@@ -314,8 +312,7 @@ namespace PixelRun
 				_portal.Restart();
 				for (Int32 i = 0; i < _gems.Count; i++)
 				{
-					Gem gem = _gems[i];
-					gem.Restart();
+					_gems[i].Restart();
 				}
 
 				PluginsManager.Instance.StartRecording(() =>
@@ -687,7 +684,7 @@ namespace PixelRun
 					popup.TitleText = ScriptLocalization.Info;
 					popup.BodyActive = true;
 					popup.BodyText = ScriptLocalization.NewCharacter;
-					popup.Type = (String.Format("{0}Unlocked", ((Character)GameManager.Instance.CharacterIndex).ToString())).ToEnum<SystemPopupType>();
+					popup.Type = String.Format("{0}Unlocked", (Character)GameManager.Instance.CharacterIndex).ToEnum<SystemPopupType>();
 					popup.OkTitle = ScriptLocalization.Ok;
 					popup.CancelActive = false;
 					popup.CoinsActive = false;
@@ -742,7 +739,7 @@ namespace PixelRun
 				popup.TitleText = ScriptLocalization.Info;
 				popup.BodyActive = true;
 				popup.BodyText = String.Format(ScriptLocalization.WorldUnlocked, GameManager.Instance.LocalizedWorldName((GameScenes)(_completeMenu.WorldToLoad + 1)));
-				popup.Type = (String.Format("{0}Unlocked", ((GameScenes)(_completeMenu.WorldToLoad + 1)).ToString())).ToEnum<SystemPopupType>();
+				popup.Type = String.Format("{0}Unlocked", (GameScenes)(_completeMenu.WorldToLoad + 1)).ToEnum<SystemPopupType>();
 				popup.OkTitle = ScriptLocalization.Ok;
 				popup.CancelActive = false;
 				popup.CoinsActive = false;
@@ -759,15 +756,13 @@ namespace PixelRun
 					
 				UIManager.Instance.OpenWindow(popup);
 				
-				LevelSaveData nextLevelData = data.Levels[_completeMenu.LevelToLoad];
-				nextLevelData.Locked = false;
+				data.Levels[_completeMenu.LevelToLoad].Locked = false;
 				
 				_completeMenu.SceneToLoad = GameManager.Instance.WorldScene;
 			}
 			else
 			{
-				LevelSaveData nextLevelData = data.Levels[_completeMenu.LevelToLoad];
-				nextLevelData.Locked = false;
+				data.Levels[_completeMenu.LevelToLoad].Locked = false;
 				
 				_completeMenu.SceneToLoad = GameManager.Instance.WorldScene;
 			}

@@ -261,7 +261,7 @@ namespace PixelRun
 
         public bool ShouldShowCompleteInterstitial
         {
-            get { return (PluginsManager.Instance.PassedLevelsToInterstitial >= PluginsManager.Instance.RemoteData.InterstitialLevelFrequency); }
+            get { return _passedLevelsToInterstitial >= _remoteData.InterstitialLevelFrequency; }
         }
 
         #endregion
@@ -362,9 +362,7 @@ namespace PixelRun
 
         public double ConvertToTimestamp(DateTime value)
         {
-            TimeSpan span = (value - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime());
-
-            return span.TotalSeconds;
+            return (value - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime()).TotalSeconds;
         }
 
         #region Private Methods
@@ -452,7 +450,7 @@ namespace PixelRun
 
         private IEnumerator StartRecordingRoutine(Action done)
         {
-            if (GameSettings.IsRecording && PluginsManager.Instance.IsRecordingSupported && PluginsManager.Instance.IsReadyForRecording)
+            if (GameSettings.IsRecording && IsRecordingSupported && IsReadyForRecording)
             {
                 Everyplay.StartRecording();
                 

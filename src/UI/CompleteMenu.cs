@@ -202,7 +202,7 @@ namespace PixelRun.UI
                     // example, Result 40 with a multiplier of 1.83 gives 73.2, which becomes 74.
                     _multipliedResult = Mathf.CeilToInt(Result * UnityEngine.Random.Range(PluginsManager.Instance.RemoteData.MinMultiplier, PluginsManager.Instance.RemoteData.MaxMultiplier));
 
-                    _doubleCoinsButton.Text = (string.Format("+{0}", _multipliedResult));
+                    _doubleCoinsButton.Text = string.Format("+{0}", _multipliedResult);
                     _doubleCoinsButton.Interactable = true;
                 }
                 else
@@ -247,7 +247,7 @@ namespace PixelRun.UI
             {
                 if (GameSettings.IsRecording)
                 {
-                    _videoShareButton.Value = string.Format("+{0}", PluginsManager.Instance.RemoteData.ShareReplayReward.ToString());
+                    _videoShareButton.Value = string.Format("+{0}", PluginsManager.Instance.RemoteData.ShareReplayReward);
                     _videoShareButton.State = VideoShareButton.ShareState.Active;
                 }
                 else

@@ -87,8 +87,7 @@ namespace PixelRun.UI
 							item.Disabled = true;
 						}
 						
-						UnityEngine.Events.UnityAction action = () => { OnStoreItemClicked(item.Index); };
-						item.Button.onClick.AddListener(action);
+						item.Button.onClick.AddListener(() => { OnStoreItemClicked(item.Index); });
 					}
 				}
 			}
