@@ -26,7 +26,7 @@ namespace PixelRun
 			get { return new Vector2(_levelLength.x / 2f, _levelLength.y / 2f); }
 		}
 
-		public Boolean IsFollowing
+		public bool IsFollowing
 		{
 			get { return _isFollowing; }
 			set { _isFollowing = value; }
@@ -36,7 +36,7 @@ namespace PixelRun
 		private Vector3 _startPosition;
 		private Vector3 _position;
 		private Vector2 _shake;
-		private Boolean    _isFollowing;
+		private bool _isFollowing;
 		#endregion
 
 		#region Main

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,17 +24,17 @@ namespace PixelRun
 		[SerializeField]
 		private ObjectGenerator   _objectGenerator;
 
-		public Int32 GemsCollected
+		public int GemsCollected
 		{
 			get { return _gemsCollected; }
 			set
 			{
 				_gemsCollected = value;
-				_hudMenu.GemLabel.text = String.Format("{0}/{1}", _gemsCollected, _totalGems);
+				_hudMenu.GemLabel.text = string.Format("{0}/{1}", _gemsCollected, _totalGems);
 			}
 		}
 
-		public Int32 DeathCount
+		public int DeathCount
 		{
 			get { return _deathCount; }
 			set
@@ -45,8 +44,8 @@ namespace PixelRun
 			}
 		}
 
-		private Int32 _passedDeathsToAngerManagment;
-		private Int32 _passedDeathsToInterstitial;
+		private int _passedDeathsToAngerManagment;
+		private int _passedDeathsToInterstitial;
 		
 		private AngerManagment _angerManagment;
 		
@@ -60,14 +59,14 @@ namespace PixelRun
 		private List<Gem>        _gems;
 
 		private string _title;
-		private Int32  _cachedRewardAmount;
-		private Int32  _rewardAmount;
-		private Int32  _gemsCollected;
-		private Int32  _totalGems;
-		private Boolean _levelSkipped;
+		private int    _cachedRewardAmount;
+		private int    _rewardAmount;
+		private int    _gemsCollected;
+		private int    _totalGems;
+		private bool   _levelSkipped;
 
-		private Int32   _deathCount;
-		private Boolean _wasPlayerRunning;
+		private int    _deathCount;
+		private bool   _wasPlayerRunning;
 		#endregion
 
 		#region Main
@@ -113,7 +112,7 @@ namespace PixelRun
 			_player.OnPlayerStartDying -= OnPlayerStartDying;
 			_player.OnPlayerDied       -= OnPlayerDied;
 			
-			for (Int32 i = 0; i < _gems.Count; i++)
+			for (int i = 0; i < _gems.Count; i++)
 			{
 				_gems[i].OnPickedUp -= OnPlayerCollectedGem;
 			}
@@ -121,7 +120,7 @@ namespace PixelRun
 		#endregion
 
 		#region Logic
-		private void LoadLevel(GameScenes worldIndex, Int32 levelIndex)
+		private void LoadLevel(GameScenes worldIndex, int levelIndex)
 		{
 			LevelData   data      = ResourcesUtility.LoadLevel(worldIndex, levelIndex);
 			CharacterData character = data.Character;
@@ -129,7 +128,7 @@ namespace PixelRun
 			_controlTypePopup.ControlType = character.Control;
 			
 			_title             = data.General.Title;
-			_hudMenu.TitleText = String.Format("{0} {1} - \"{2}\"", ScriptLocalization.Level, data.General.IndexNumber + 1, _title);
+			_hudMenu.TitleText = string.Format("{0} {1} - \"{2}\"", ScriptLocalization.Level, data.General.IndexNumber + 1, _title);
 			
 			_cachedRewardAmount = data.General.RewardAmount;
 			_rewardAmount       = _cachedRewardAmount; 
@@ -146,7 +145,7 @@ namespace PixelRun
 			_deathZone.Prepare(data.DeathZone);
 			
 			List<BrushData> brushes = data.Brushes;
-			for (Int32 i = 0; i < brushes.Count; i++)
+			for (int i = 0; i < brushes.Count; i++)
 			{
 				BrushData brush = brushes[i];
 
@@ -310,7 +309,7 @@ namespace PixelRun
 			{
 				_deathZone.Restart();
 				_portal.Restart();
-				for (Int32 i = 0; i < _gems.Count; i++)
+				for (int i = 0; i < _gems.Count; i++)
 				{
 					_gems[i].Restart();
 				}
@@ -347,7 +346,7 @@ namespace PixelRun
 			}
 		}
 		
-		private void OnApplicationPause(Boolean paused)
+		private void OnApplicationPause(bool paused)
 		{
 			if (paused && _player.IsRunning)
 			{
@@ -385,7 +384,7 @@ namespace PixelRun
 			_player.IsRunning = _wasPlayerRunning;
 		}
 		
-		private IEnumerator SkipLevel(Boolean fromAngerManagment = false)
+		private IEnumerator SkipLevel(bool fromAngerManagment = false)
 		{
 			_passedDeathsToAngerManagment = 0;
 			_passedDeathsToInterstitial   = 0;
@@ -481,7 +480,7 @@ namespace PixelRun
 			_player.IsRunning = false;
 		}
 
-		private void OnPlayerStartDying(Single duration)
+		private void OnPlayerStartDying(float duration)
 		{
 			_camera.Shake(duration);
 			
@@ -507,8 +506,8 @@ namespace PixelRun
 		{
 			PluginsManager.Instance.StopRecording(() =>
 			{
-				Boolean shouldShowAngerManagment = ShouldShowAngerManagment();
-				Boolean shouldShowInterstitial   = ShouldShowInterstitial(shouldShowAngerManagment);
+				bool shouldShowAngerManagment = ShouldShowAngerManagment();
+				bool shouldShowInterstitial   = ShouldShowInterstitial(shouldShowAngerManagment);
 
 				if (!shouldShowInterstitial &&
 				    !shouldShowAngerManagment)
@@ -518,7 +517,7 @@ namespace PixelRun
 			});
 		}
 
-		private Boolean ShouldShowAngerManagment()
+		private bool ShouldShowAngerManagment()
 		{
 			if (_passedDeathsToAngerManagment >= PluginsManager.Instance.RemoteData.DeathsToAngerManagment)
 			{
@@ -531,7 +530,7 @@ namespace PixelRun
 			return false;
 		}
 
-		private Boolean ShouldShowInterstitial(Boolean shouldShowAngerManagment)
+		private bool ShouldShowInterstitial(bool shouldShowAngerManagment)
 		{
 			if (_passedDeathsToInterstitial >= PluginsManager.Instance.RemoteData.DeathsToInterstitial)
 			{
@@ -618,19 +617,19 @@ namespace PixelRun
 					break;
 			}
 			
-			Int32 coinsAmount = (_deathCount > _rewardAmount ? 0 : _rewardAmount - _deathCount) * (_gemsCollected + 1);
+			int coinsAmount = (_deathCount > _rewardAmount ? 0 : _rewardAmount - _deathCount) * (_gemsCollected + 1);
 			
 			GameManager.Instance.PlayerCoins += coinsAmount;
 			
-			String        worldName      = GameManager.Instance.WorldScene.ToString();
+			string        worldName      = GameManager.Instance.WorldScene.ToString();
 			WorldSaveData data           = GameManager.Instance.SaveData[GameManager.Instance.WorldScene];
 			LevelSaveData levelSaveData  = data.Levels[GameManager.Instance.LevelNumber];
 			
-			Int32 passedDeaths           = levelSaveData.Deaths;
-			Int32 passedGems             = levelSaveData.CollectedGems;
+			int passedDeaths           = levelSaveData.Deaths;
+			int passedGems             = levelSaveData.CollectedGems;
 			
-			Int32 deathDifference        = _deathCount    - passedDeaths;
-			Int32 gemsCollectedDifference = _gemsCollected - passedGems;
+			int deathDifference        = _deathCount    - passedDeaths;
+			int gemsCollectedDifference = _gemsCollected - passedGems;
             
 			levelSaveData.Deaths          += deathDifference;
 			levelSaveData.CollectedGems   += gemsCollectedDifference;
@@ -643,7 +642,7 @@ namespace PixelRun
 			}
 			
 			_completeMenu.LevelToLoad    = GameManager.Instance.LevelNumber + 1;
-			_completeMenu.WorldToLoad    = (Int32)GameManager.Instance.WorldScene;
+			_completeMenu.WorldToLoad    = (int)GameManager.Instance.WorldScene;
 			_completeMenu.SceneToLoad    = GameManager.Instance.WorldScene;
 			_completeMenu.Title          = _title;
 			_completeMenu.RewardAmount   = _rewardAmount;
@@ -651,7 +650,7 @@ namespace PixelRun
 			_completeMenu.GemsCollected  = _gemsCollected;
 			_completeMenu.TotalGems      = _totalGems;
 			_completeMenu.Result         = coinsAmount;
-			_completeMenu.Progress       = (Single)data.LastUnlockedLevel / data.Levels.Count;
+			_completeMenu.Progress       = (float)data.LastUnlockedLevel / data.Levels.Count;
 			_completeMenu.LevelSkipped   = _levelSkipped;
 			_completeMenu.NewWorldUnlocked = false;
 
@@ -669,7 +668,7 @@ namespace PixelRun
 					{
 						Category = "Game",
 						Action   = "WorldCompleted",
-						Label    = String.Format("{0}", GameManager.Instance.WorldIndex),
+						Label    = string.Format("{0}", GameManager.Instance.WorldIndex),
 						Deaths   = data.Deaths.ToString()
 					});
 				}
@@ -684,7 +683,7 @@ namespace PixelRun
 					popup.TitleText = ScriptLocalization.Info;
 					popup.BodyActive = true;
 					popup.BodyText = ScriptLocalization.NewCharacter;
-					popup.Type = String.Format("{0}Unlocked", (Character)GameManager.Instance.CharacterIndex).ToEnum<SystemPopupType>();
+					popup.Type = string.Format("{0}Unlocked", (Character)GameManager.Instance.CharacterIndex).ToEnum<SystemPopupType>();
 					popup.OkTitle = ScriptLocalization.Ok;
 					popup.CancelActive = false;
 					popup.CoinsActive = false;
@@ -738,8 +737,8 @@ namespace PixelRun
 				SystemPopup popup = UIManager.Instance.GetWindow<SystemPopup>();
 				popup.TitleText = ScriptLocalization.Info;
 				popup.BodyActive = true;
-				popup.BodyText = String.Format(ScriptLocalization.WorldUnlocked, GameManager.Instance.LocalizedWorldName((GameScenes)(_completeMenu.WorldToLoad + 1)));
-				popup.Type = String.Format("{0}Unlocked", (GameScenes)(_completeMenu.WorldToLoad + 1)).ToEnum<SystemPopupType>();
+				popup.BodyText = string.Format(ScriptLocalization.WorldUnlocked, GameManager.Instance.LocalizedWorldName((GameScenes)(_completeMenu.WorldToLoad + 1)));
+				popup.Type = string.Format("{0}Unlocked", (GameScenes)(_completeMenu.WorldToLoad + 1)).ToEnum<SystemPopupType>();
 				popup.OkTitle = ScriptLocalization.Ok;
 				popup.CancelActive = false;
 				popup.CoinsActive = false;
@@ -750,7 +749,7 @@ namespace PixelRun
 					{
 						Category = "Game",
 						Action   = "WorldUnlockPass",
-						Label    = String.Format("{0}", (GameScenes)(_completeMenu.WorldToLoad + 1))
+						Label    = string.Format("{0}", (GameScenes)(_completeMenu.WorldToLoad + 1))
 					});
 				}; 
 					
@@ -773,7 +772,7 @@ namespace PixelRun
 			{
 				Category = "Game",
 				Action   = "LevelCompleted",
-				Label    = String.Format("{0}-{1}", GameManager.Instance.WorldIndex, GameManager.Instance.LevelNumber),
+				Label    = string.Format("{0}-{1}", GameManager.Instance.WorldIndex, GameManager.Instance.LevelNumber),
 				Value    = coinsAmount,
                 Deaths = _deathCount.ToString(),
                 TotalGems = _totalGems.ToString(),

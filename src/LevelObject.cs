@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace PixelRun
@@ -7,9 +6,9 @@ namespace PixelRun
 	public class LevelObject : MonoBehaviour
 	{
 		#region Fields
-		private Boolean _isFake;
+		private bool _isFake;
 
-		public Boolean Active
+		public bool Active
 		{
 			get { return gameObject.activeSelf; }
 			set { gameObject.SetActive(value); }
@@ -21,7 +20,7 @@ namespace PixelRun
 			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		}
 
-		public Boolean Flipped
+		public bool Flipped
 		{
 			get { return transform.localScale.x < 0f; }
 			set
@@ -32,7 +31,7 @@ namespace PixelRun
 			}
 		}
 
-		public Boolean IsFake
+		public bool IsFake
 		{
 			get { return _isFake; }
 			set { _isFake = value; }

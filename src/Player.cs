@@ -33,7 +33,7 @@ namespace PixelRun
 			get { return _animator; }
 		}
 
-		public Boolean IsRunning
+		public bool IsRunning
 		{
 			get { return _isRunning; }
 			set
@@ -44,8 +44,8 @@ namespace PixelRun
 		}
 
 		private Vector3 _startPosition;
-		private Boolean    _isRunning;
-		private Boolean    _contactsEnabled = true;
+		private bool _isRunning;
+		private bool _contactsEnabled = true;
 		#endregion
 
 		#region Main

@@ -7,9 +7,9 @@ namespace PixelRun.LevelCreator
 	{
 		public BrushCategory       Category;
 		public SerializableVector2 Position;
-		public Boolean             Flipped;
-		public Boolean             IsFake;
-		public Int32               Index;
+		public bool                Flipped;
+		public bool                IsFake;
+		public int                 Index;
 		public float               RotationZ;
 	}
 }

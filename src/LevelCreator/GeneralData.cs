@@ -5,8 +5,8 @@ namespace PixelRun.LevelCreator
 	[Serializable]
 	public class GeneralData
 	{
-		public String Title;
-		public Int32  IndexNumber;
-		public Int32  RewardAmount;
+		public string Title;
+		public int    IndexNumber;
+		public int    RewardAmount;
 	}
 }
